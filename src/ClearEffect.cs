@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ClearEffect : MonoBehaviour
+{
+	public void StartEffect()
+	{
+		Destroy(gameObject);
+	}
+}
