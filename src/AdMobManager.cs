@@ -101,8 +101,6 @@ public class AdMobManager : MonoBehaviour
 	/// </summary>
 	public void IncrementGameCount ()
 	{
-		// On the first call the key is created with the field's current value and not incremented,
-		// so counting starts from the next call.
 		if(PlayerPrefs.HasKey(GAMECOUNT_KEY))
 		{
 			gameCount = PlayerPrefs.GetInt(GAMECOUNT_KEY);
@@ -112,7 +110,7 @@ public class AdMobManager : MonoBehaviour
 		}
 		else
 		{
-			PlayerPrefs.SetInt(GAMECOUNT_KEY, gameCount);
+			PlayerPrefs.SetInt(GAMECOUNT_KEY, ++gameCount);
 		}
 		
 	}

@@ -104,7 +104,7 @@ public class SocialPlayManager
 
 	//実績達成
     public delegate void onAchievementDone(bool result);
-	public void Achievement(int index ,onAchievementDone callback)
+	public void Achievement(int index ,onAchievementDone callback = null)
 	{
 		// An index outside the array throws before anything is reported.
 		string idStr = ACHIEVEMENT_IDS[index];

@@ -1,0 +1,26 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements): no ad network here. An ad is ready once the
+// service is initialised and again one second after it was shown; showing one is reported with [unityads].
+namespace UnityEngine.Advertisements
+{
+	public static class Advertisement
+	{
+		static bool s_initialized;
+		static float s_readyAt;
+
+		public static void Initialize(string appId, bool testMode)
+		{
+			s_initialized = true;
+			s_readyAt = Time.realtimeSinceStartup;
+			Debug.Log("[unityads] initialised " + appId + (testMode ? " (test mode)" : ""));
+		}
+
+		public static bool isReady() { return s_initialized && Time.realtimeSinceStartup >= s_readyAt; }
+
+		public static void Show()
+		{
+			if (!isReady()) return;
+			s_readyAt = Time.realtimeSinceStartup + 1f;
+			Debug.Log("[unityads] ad shown");
+		}
+	}
+}
