@@ -25,17 +25,24 @@ namespace Tests
 			Player.Start();
 		}
 
+		static System.Collections.Generic.Dictionary<FieldInfo, object> s_initial;
+
 		// Statics outside the engine (the game's and the plug-in stand-ins') return to their first values.
 		static void ResetStatics()
 		{
-			var types = typeof(Util).Assembly.GetTypes().Concat(typeof(FlurryManager).Assembly.GetTypes()
-				.Where(t => t.Namespace == null || !t.Namespace.StartsWith("UnityEngine") || t.Namespace == "UnityEngine.Advertisements"));
-			foreach (Type t in types.Where(t => !t.ContainsGenericParameters))
+			if (s_initial == null)
 			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+				s_initial = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+				var types = typeof(Util).Assembly.GetTypes().Concat(typeof(FlurryManager).Assembly.GetTypes()
+					.Where(t => t.Namespace == null || !t.Namespace.StartsWith("UnityEngine") || t.Namespace == "UnityEngine.Advertisements"));
+				foreach (Type t in types.Where(t => !t.ContainsGenericParameters))
+				{
+					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+						if (!f.IsLiteral && !f.IsInitOnly) s_initial[f] = f.GetValue(null);
+				}
 			}
+			foreach (var kv in s_initial) kv.Key.SetValue(null, kv.Value);
 			Player.RemoteHandler = null;
 		}
 

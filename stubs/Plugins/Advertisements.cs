@@ -1,5 +1,5 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements): no ad network here. An ad is ready once the
-// service is initialised and again one second after it was shown; showing one is reported with [unityads].
+// service is initialised and again 30 seconds (an ad's length) after one was shown; showing one is reported with [unityads].
 namespace UnityEngine.Advertisements
 {
 	public static class Advertisement
@@ -19,7 +19,7 @@ namespace UnityEngine.Advertisements
 		public static void Show()
 		{
 			if (!isReady()) return;
-			s_readyAt = Time.realtimeSinceStartup + 1f;
+			s_readyAt = Time.realtimeSinceStartup + 30f;
 			Debug.Log("[unityads] ad shown");
 		}
 	}
