@@ -293,7 +293,7 @@ namespace UnityEngine
 			if (src is Transform) return;
 			foreach (FieldInfo f in AllFields(src.GetType()))
 			{
-				if (f.IsInitOnly || f.IsLiteral || f.DeclaringType == typeof(Component)) continue;
+				if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized || f.DeclaringType == typeof(Component)) continue;
 				if (f.DeclaringType == typeof(Behaviour) || f.DeclaringType == typeof(MonoBehaviour)) { if (f.Name != "m_enabled") continue; }
 				else if (!IsEngineType(f.DeclaringType) && !IsSerialized(f)) continue;
 				f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));

@@ -161,7 +161,7 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		Material m_shared;
-		bool m_instanced;
+		[NonSerialized] bool m_instanced;
 		public Material sharedMaterial { get { return m_shared; } set { m_shared = value; m_instanced = false; } }
 		// As in Unity, reading material gives this renderer its own copy of the shared one.
 		public Material material
