@@ -55,6 +55,26 @@ public class BreakTarget : MonoBehaviour
 		}
 	}
 
+	// Multiplayer: each lane has its own coloured panes (Glass<colour>...); the player breaks only theirs.
+	public void BreakIt_WHITE() { BreakIt("GlassWhite"); }
+	public void BreakIt_YELLOW() { BreakIt("GlassYellow"); }
+	public void BreakIt_RED() { BreakIt("GlassRed"); }
+	public void BreakIt_BLUE() { BreakIt("GlassBlue"); }
+	public void BreakIt_GREEN() { BreakIt("GlassGreen"); }
+	public void FailEffect_Multi() { FailEffect(); }
+
+	private void BreakIt(string glass)
+	{
+		foreach (Transform child in transform)
+		{
+			if (child.name.StartsWith(glass))
+			{
+				child.gameObject.SetActive(false);
+			}
+		}
+		ShowEffect(m_breakEffectPrefab);
+	}
+
 	private void ShowEffect(GameObject prefab)
 	{
 		if (prefab != null)

@@ -19,6 +19,8 @@ namespace Host
 		public static void Register()
 		{
 			Engine.Scenes["Title"] = Title;
+			Engine.Scenes["MainMultiplayer"] = MainMultiplayer;
+			Player.RemoteHandler = Remote.Handle;
 		}
 
 		public static GameObject Make(string name, Transform parent = null, string tag = null)

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Endless;
 using UnityEngine.UI;
-using NetworkController;
+using static Multiplayer.NetworkController;
 using ExitGames.Client.Photon;
 using System.Linq;
 

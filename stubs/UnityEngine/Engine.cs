@@ -286,6 +286,17 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Sends a message without an argument to every active script that has it (service callbacks).</summary>
+		public static void Broadcast(string name)
+		{
+			foreach (MonoBehaviour mb in s_monos.ToList())
+			{
+				if (mb.m_destroyed || !mb.gameObject.activeInHierarchy || !mb.m_awoken) continue;
+				MethodInfo m = FindMethod(mb.GetType(), name, 0);
+				if (m != null) Invoke(mb, m, null, name);
+			}
+		}
+
 		// ---- coroutines ----
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
@@ -312,7 +323,8 @@ namespace UnityEngine
 				Write("[error] Coroutine '" + name + "' couldn't be started! (" + mb.name + ")");
 				return new Coroutine { m_done = true };
 			}
-			object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
+			Type p = m.GetParameters().Length == 1 ? m.GetParameters()[0].ParameterType : null;
+			object[] args = p == null ? null : new object[] { p.IsPrimitive && value is IConvertible ? Convert.ChangeType(value, p) : value };
 			object r;
 			try { r = m.Invoke(mb, args); }
 			catch (TargetInvocationException e) { LogException(e.InnerException ?? e); return new Coroutine { m_done = true }; }
