@@ -33,10 +33,22 @@ namespace Tests
 			foreach (Type t in types.Where(t => !t.ContainsGenericParameters))
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, FirstValue(f));
 				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
 			}
 			Player.RemoteHandler = null;
+		}
+
+		static readonly System.Collections.Generic.Dictionary<FieldInfo, object> s_firstValues = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+
+		// A plain value (number, flag, text) goes back to what its class set it to: the runtime does not run
+		// a class constructor twice. Other statics start empty.
+		static object FirstValue(FieldInfo f)
+		{
+			object v;
+			if (!s_firstValues.TryGetValue(f, out v))
+				s_firstValues[f] = v = f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(string) ? f.GetValue(null) : null;
+			return v ?? (f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 		}
 
 		public Game Run(params string[] commands)

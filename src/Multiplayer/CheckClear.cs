@@ -313,7 +313,6 @@ public class CheckClear : MonoBehaviour
             if (m_mapControl.TargetIndex == 12)
             {
                 m_gameControl.isGameClear = true;
-                m_gameControl.GameCleared();
             }
         }
         else

@@ -470,7 +470,7 @@ namespace Multiplayer
             m_inputControl.StopCoroutine("OnStartRotationInput");
             m_cameraControl.StopCoroutine("MoveFor");
             Camera.main.fieldOfView = 60.0f;
-            SoundManager.Instance.FadeOut("BGMRhythm");
+            SoundManager.Instance.FadeOut("endlessBGMRhythm");
 
 
 

@@ -9,32 +9,33 @@ using UnityEngine;
 
 public static class PhotonNetwork
 {
-	static bool s_isMessageQueueRunning = true;
-	static bool s_autoJoinLobby = true;
-	static PhotonPlayer s_player = new PhotonPlayer("");
+	// Every static starts at its default value, so that a fresh engine start (which clears them) finds
+	// the service as a new process would: not connected, no rooms, the message queue running.
+	static bool s_messageQueuePaused;
+	static PhotonPlayer s_player;
 	static bool s_connected;
 	static Room s_room;
 	static int s_lastViewId;
 	static int s_roomCount;
 	static float s_nextSend;
-	internal static List<Room> s_rooms = new List<Room>();
-	static List<KeyValuePair<int, Action>> s_queue = new List<KeyValuePair<int, Action>>();
+	static List<Room> s_rooms;
+	static List<KeyValuePair<int, Action>> s_queue;
 	static PhotonHandler s_handler;
 
 	public static bool isMessageQueueRunning
 	{
-		get { return s_isMessageQueueRunning; }
+		get { return !s_messageQueuePaused; }
 		set
 		{
-			s_isMessageQueueRunning = value;
+			s_messageQueuePaused = !value;
 			Debug.Log("[photon] message queue " + (value ? "running" : "paused"));
 		}
 	}
 
-	public static bool autoJoinLobby { get { return s_autoJoinLobby; } set { s_autoJoinLobby = value; } }
-	public static PhotonPlayer player { get { return s_player; } }
-	public static PhotonPlayer[] playerList { get { return s_room == null ? new[] { s_player } : s_room.m_players.ToArray(); } }
-	public static string playerName { get { return s_player.name; } set { s_player.name = value; } }
+	public static bool autoJoinLobby { get; set; }
+	public static PhotonPlayer player { get { return s_player ?? (s_player = new PhotonPlayer("")); } }
+	public static PhotonPlayer[] playerList { get { return s_room == null ? new[] { player } : s_room.m_players.ToArray(); } }
+	public static string playerName { get { return player.name; } set { player.name = value; } }
 	public static Room room { get { return s_room; } }
 	public static double time { get { return Time.time; } }
 
@@ -50,7 +51,7 @@ public static class PhotonNetwork
 				return;
 			}
 			s_connected = true;
-			Debug.Log("[photon] connected to master as " + s_player.name);
+			Debug.Log("[photon] connected to master as " + player.name);
 			Engine.Broadcast("OnConnectedToMaster");
 		});
 		return true;
@@ -87,7 +88,7 @@ public static class PhotonNetwork
 		if (!s_connected) return;
 		s_connected = false;
 		bool inRoom = s_room != null;
-		if (inRoom) Leave(s_room, s_player);
+		if (inRoom) Leave(s_room, player);
 		s_room = null;
 		Debug.Log("[photon] disconnected");
 		Later(() => {
@@ -98,37 +99,39 @@ public static class PhotonNetwork
 
 	public static int AllocateViewID()
 	{
-		return s_player.ID * 1000 + ++s_lastViewId;
+		return player.ID * 1000 + ++s_lastViewId;
 	}
 
 	// ---- the room service ----
 
+	internal static List<Room> Rooms { get { return s_rooms ?? (s_rooms = new List<Room>()); } }
+
 	/// <summary>An open room of this process with a free place, or null.</summary>
 	internal static Room OpenRoom()
 	{
-		return s_rooms.Find(r => r.open && (r.maxPlayers <= 0 || r.m_players.Count < r.maxPlayers));
+		return Rooms.Find(r => r.open && (r.maxPlayers <= 0 || r.m_players.Count < r.maxPlayers));
 	}
 
 	internal static Room NewRoom(string name, int maxPlayers)
 	{
 		Room r = new Room(name ?? "Room" + ++s_roomCount, maxPlayers);
-		s_rooms.Add(r);
+		Rooms.Add(r);
 		Debug.Log("[photon] room " + r.name + " created");
 		return r;
 	}
 
 	static void Enter(Room r)
 	{
-		r.Add(s_player);
+		r.Add(player);
 		s_room = r;
-		Debug.Log("[photon] " + s_player.name + " joined room " + r.name + " as player " + s_player.ID + " of " + r.m_players.Count);
+		Debug.Log("[photon] " + player.name + " joined room " + r.name + " as player " + player.ID + " of " + r.m_players.Count);
 		Engine.Broadcast("OnJoinedRoom");
 	}
 
 	internal static void Leave(Room r, PhotonPlayer p)
 	{
 		r.m_players.Remove(p);
-		if (r.m_players.Count == 0) s_rooms.Remove(r);
+		if (r.m_players.Count == 0) Rooms.Remove(r);
 	}
 
 	/// <summary>Runs an answer or a message from the others on a later frame, in order, while the queue runs.</summary>
@@ -140,12 +143,13 @@ public static class PhotonNetwork
 			UnityEngine.Object.DontDestroyOnLoad(go);
 			s_handler = go.AddComponent<PhotonHandler>();
 		}
+		if (s_queue == null) s_queue = new List<KeyValuePair<int, Action>>();
 		s_queue.Add(new KeyValuePair<int, Action>(Engine.Frame, action));
 	}
 
 	internal static void Dispatch()
 	{
-		while (s_isMessageQueueRunning && s_queue.Count > 0 && s_queue[0].Key < Engine.Frame)
+		while (!s_messageQueuePaused && s_queue.Count > 0 && s_queue[0].Key < Engine.Frame)
 		{
 			Action action = s_queue[0].Value;
 			s_queue.RemoveAt(0);

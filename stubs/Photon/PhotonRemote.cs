@@ -9,19 +9,21 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public static class PhotonRemote
 {
-	static List<PhotonPlayer> s_players = new List<PhotonPlayer>();
+	static List<PhotonPlayer> s_players;
 	internal static bool s_unreachable;
+
+	static List<PhotonPlayer> Players { get { return s_players ?? (s_players = new List<PhotonPlayer>()); } }
 
 	/// <summary>The other player of that name who is in a room, or null.</summary>
 	public static PhotonPlayer Find(string name)
 	{
-		return s_players.FindLast(p => p.name == name);
+		return Players.FindLast(p => p.name == name);
 	}
 
 	/// <summary>The room the player is in, or null.</summary>
 	public static Room RoomOf(PhotonPlayer player)
 	{
-		return PhotonNetwork.s_rooms.Find(r => r.m_players.Contains(player));
+		return PhotonNetwork.Rooms.Find(r => r.m_players.Contains(player));
 	}
 
 	/// <summary>The players of the room the next joiner goes to (the open room), or none.</summary>
@@ -38,7 +40,7 @@ public static class PhotonRemote
 		PhotonPlayer p = new PhotonPlayer(name);
 		p.SetCustomProperties(properties);
 		room.Add(p);
-		s_players.Add(p);
+		Players.Add(p);
 		Debug.Log("[photon] " + name + " joined room " + room.name + " as player " + p.ID + " of " + room.m_players.Count);
 		if (room == PhotonNetwork.room) PhotonNetwork.Later(() => Engine.Broadcast("OnPhotonPlayerConnected", p));
 		return p;
@@ -47,7 +49,7 @@ public static class PhotonRemote
 	public static void Leave(PhotonPlayer player)
 	{
 		Room room = RoomOf(player);
-		s_players.Remove(player);
+		Players.Remove(player);
 		if (room == null) return;
 		PhotonNetwork.Leave(room, player);
 		Debug.Log("[photon] " + player.name + " left room " + room.name);

@@ -25,8 +25,10 @@ public interface IPunObservable
 
 public class PhotonView : Photon.MonoBehaviour
 {
-	static Dictionary<int, PhotonView> s_views = new Dictionary<int, PhotonView>();
+	static Dictionary<int, PhotonView> s_views;
 	int m_viewID;
+
+	static Dictionary<int, PhotonView> Views { get { return s_views ?? (s_views = new Dictionary<int, PhotonView>()); } }
 
 	/// <summary>The component whose OnPhotonSerializeView sends and receives this view's state.</summary>
 	public Component observed;
@@ -37,9 +39,9 @@ public class PhotonView : Photon.MonoBehaviour
 		set
 		{
 			PhotonView old;
-			if (s_views.TryGetValue(m_viewID, out old) && (object)old == this) s_views.Remove(m_viewID);
+			if (Views.TryGetValue(m_viewID, out old) && (object)old == this) Views.Remove(m_viewID);
 			m_viewID = value;
-			if (value != 0) s_views[value] = this;
+			if (value != 0) Views[value] = this;
 		}
 	}
 
@@ -48,12 +50,12 @@ public class PhotonView : Photon.MonoBehaviour
 	public static PhotonView Find(int viewID)
 	{
 		PhotonView view;
-		return s_views.TryGetValue(viewID, out view) && view != null ? view : null;
+		return Views.TryGetValue(viewID, out view) && view != null ? view : null;
 	}
 
 	internal static List<PhotonView> Live()
 	{
-		return s_views.Values.Where(v => v != null).ToList();
+		return Views.Values.Where(v => v != null).ToList();
 	}
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)

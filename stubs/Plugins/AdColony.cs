@@ -11,16 +11,18 @@ public static class AdColony
 
 public class ADCAdManager : MonoBehaviour
 {
-	static List<AdColony.V4VCResultDelegate> s_resultMethods = new List<AdColony.V4VCResultDelegate>();
+	static List<AdColony.V4VCResultDelegate> s_resultMethods;
+
+	static List<AdColony.V4VCResultDelegate> ResultMethods { get { return s_resultMethods ?? (s_resultMethods = new List<AdColony.V4VCResultDelegate>()); } }
 
 	public static bool IsVideoAvailableByZoneKey(string key) { return true; }
 
 	public static void ShowVideoAdByZoneKey(string key, bool showPrePopup, bool showPostPopup)
 	{
 		Debug.Log("[adcolony] video " + key + " shown");
-		foreach (AdColony.V4VCResultDelegate method in s_resultMethods.ToArray()) method(true, key, 1);
+		foreach (AdColony.V4VCResultDelegate method in ResultMethods.ToArray()) method(true, key, 1);
 	}
 
-	public static void AddOnV4VCResultMethod(AdColony.V4VCResultDelegate method) { s_resultMethods.Add(method); }
-	public static void RemoveOnV4VCResultMethod(AdColony.V4VCResultDelegate method) { s_resultMethods.Remove(method); }
+	public static void AddOnV4VCResultMethod(AdColony.V4VCResultDelegate method) { ResultMethods.Add(method); }
+	public static void RemoveOnV4VCResultMethod(AdColony.V4VCResultDelegate method) { ResultMethods.Remove(method); }
 }
