@@ -27,6 +27,7 @@ namespace Host
 			game.HIGH_SPEED = 40;
 			game.FEVER_SPEED = 24;
 			game.PlayerCount = 4;
+			game.Players = 4;
 			game.m_glassPrefab_White = Glass("White");
 			game.m_glassPrefab_Yellow = Glass("Yellow");
 			game.m_glassPrefab_Red = Glass("Red");

@@ -495,6 +495,9 @@ namespace UnityEngine
 		/// <summary>Runs one frame of the player loop.</summary>
 		public static void Step()
 		{
+			// What was destroyed between frames (by a host command such as a click) goes before this frame,
+			// as if at the end of the frame it was asked in.
+			ProcessDestroys();
 			Frame++;
 			Time.Advance(FrameTime);
 			Input.NextFrame();
