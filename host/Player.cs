@@ -101,7 +101,7 @@ namespace Host
 
 		static GameObject FindAny(string name)
 		{
-			return Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name)
+			return GameObject.Find(name) // an active object, by name or by path (e.g. GoalTargetBox1/Object2(Clone))
 				?? Engine.Objects.FirstOrDefault(g => g.name == name);
 		}
 
@@ -181,6 +181,13 @@ namespace Host
 			if (cam != null) Print("  camera at " + cam.transform.position + " angles " + cam.transform.eulerAngles);
 		}
 
+		// A see-through renderer (a lobby cube not yet faded in) says how far it shows.
+		static string Faded(Renderer r)
+		{
+			float a = r.sharedMaterial == null ? 1f : r.sharedMaterial.color.a;
+			return a < 1f ? " alpha " + a.ToString("0.##", CultureInfo.InvariantCulture) : "";
+		}
+
 		void Find(string name)
 		{
 			GameObject go = FindAny(name);
@@ -191,7 +198,7 @@ namespace Host
 			foreach (Component c in go.GetComponents<Component>())
 			{
 				string state = c is Text ? " \"" + ((Text)c).text + "\"" : c is Image ? " sprite " + (((Image)c).sprite == null ? "none" : ((Image)c).sprite.name)
-					: c is Renderer ? (((Renderer)c).enabled ? " shown" : " hidden") : c is Behaviour && !((Behaviour)c).enabled ? " disabled"
+					: c is Renderer ? (((Renderer)c).enabled ? " shown" : " hidden") + Faded((Renderer)c) : c is Behaviour && !((Behaviour)c).enabled ? " disabled"
 					: c is Collider && !((Collider)c).enabled ? " disabled" : c is Animation && ((Animation)c).playing != null ? " playing " + ((Animation)c).playing : "";
 				Print("  " + c.GetType().Name + state);
 			}

@@ -324,7 +324,7 @@ namespace UnityEngine
 				return new Coroutine { m_done = true };
 			}
 			Type p = m.GetParameters().Length == 1 ? m.GetParameters()[0].ParameterType : null;
-			object[] args = p == null ? null : new object[] { p.IsPrimitive && value is IConvertible ? Convert.ChangeType(value, p) : value };
+			object[] args = p == null ? null : new object[] { p.IsPrimitive && value != null && value.GetType().IsPrimitive ? Convert.ChangeType(value, p) : value };
 			object r;
 			try { r = m.Invoke(mb, args); }
 			catch (TargetInvocationException e) { LogException(e.InnerException ?? e); return new Coroutine { m_done = true }; }
