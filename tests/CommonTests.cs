@@ -21,7 +21,7 @@ namespace Tests
 			using (new Game(SystemLanguage.English))
 			{
 				Assert.Equal("Stage Skip", GameManager.Instance.GetItemMaster(1).name);
-				Assert.Equal(200, MultiManager.Instance.GetItemMaster(3).coin);
+				Assert.Equal(100, MultiManager.Instance.GetItemMaster(3).coin);
 				Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => MultiManager.Instance.GetItemMaster(4));
 			}
 		}

@@ -25,25 +25,29 @@ namespace Tests
 			Player.Start();
 		}
 
-		static System.Collections.Generic.Dictionary<FieldInfo, object> s_initial;
-
 		// Statics outside the engine (the game's and the plug-in stand-ins') return to their first values.
 		static void ResetStatics()
 		{
-			if (s_initial == null)
+			var types = typeof(Util).Assembly.GetTypes().Concat(typeof(FlurryManager).Assembly.GetTypes()
+				.Where(t => t.Namespace == null || !t.Namespace.StartsWith("UnityEngine") || t.Namespace == "UnityEngine.Advertisements"));
+			foreach (Type t in types.Where(t => !t.ContainsGenericParameters))
 			{
-				s_initial = new System.Collections.Generic.Dictionary<FieldInfo, object>();
-				var types = typeof(Util).Assembly.GetTypes().Concat(typeof(FlurryManager).Assembly.GetTypes()
-					.Where(t => t.Namespace == null || !t.Namespace.StartsWith("UnityEngine") || t.Namespace == "UnityEngine.Advertisements"));
-				foreach (Type t in types.Where(t => !t.ContainsGenericParameters))
-				{
-					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-						if (!f.IsLiteral && !f.IsInitOnly) s_initial[f] = f.GetValue(null);
-				}
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, FirstValue(f));
 			}
-			foreach (var kv in s_initial) kv.Key.SetValue(null, kv.Value);
 			Player.RemoteHandler = null;
+		}
+
+		static readonly System.Collections.Generic.Dictionary<FieldInfo, object> s_firstValues = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+
+		// A plain value (number, flag, text) goes back to what its class set it to: the runtime does not run
+		// a class constructor twice. Other statics start empty.
+		static object FirstValue(FieldInfo f)
+		{
+			object v;
+			if (!s_firstValues.TryGetValue(f, out v))
+				s_firstValues[f] = v = f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(string) ? f.GetValue(null) : null;
+			return v ?? (f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 		}
 
 		public Game Run(params string[] commands)

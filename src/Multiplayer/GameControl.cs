@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Endless;
 using UnityEngine.UI;
-using NetworkController;
+using static Multiplayer.NetworkController;
 using ExitGames.Client.Photon;
 using System.Linq;
 
@@ -470,7 +470,7 @@ namespace Multiplayer
             m_inputControl.StopCoroutine("OnStartRotationInput");
             m_cameraControl.StopCoroutine("MoveFor");
             Camera.main.fieldOfView = 60.0f;
-            SoundManager.Instance.FadeOut("BGMRhythm");
+            SoundManager.Instance.FadeOut("endlessBGMRhythm");
 
 
 
