@@ -832,6 +832,7 @@ namespace Endless
 			Transform lifeImage1 = m_gameFrontGroup.gameObject.transform.Find("LifeImage1_1");
 			Transform lifeImage2 = m_gameFrontGroup.gameObject.transform.Find("LifeImage2_1");
 			Transform lifeImage3 = m_gameFrontGroup.gameObject.transform.Find("LifeImage2_2");
+			for (int i = 1; i <= m_lifeCount; i++) m_gameFrontGroup.gameObject.transform.Find("LifeImage"+m_lifeCount+"_"+i).gameObject.SetActive(true);
 			if(m_lifeCount == LIFE_MAX) {
 				lifeImage1.gameObject.SetActive(true);
 				lifeImage2.gameObject.SetActive(false);

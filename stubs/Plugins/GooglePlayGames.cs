@@ -1,5 +1,6 @@
 // Stand-in for the Google Play Games plug-in: no sign-in service here. Sign-in succeeds as a local
-// player; achievements, scores, sign-out and the two screens are reported with [gpgs] and succeed.
+// player; achievements, scores, sign-out and the two screens are reported with [gpgs] and succeed. As
+// on the service, an achievement already unlocked stays so, and reporting it again shows nothing.
 using System;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -10,6 +11,7 @@ namespace GooglePlayGames
 	{
 		static PlayGamesPlatform s_instance;
 		readonly LocalPlayer m_localUser = new LocalPlayer();
+		readonly System.Collections.Generic.HashSet<string> m_unlocked = new System.Collections.Generic.HashSet<string>();
 
 		public static PlayGamesPlatform Instance
 		{
@@ -30,7 +32,8 @@ namespace GooglePlayGames
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
-			Debug.Log("[gpgs] achievement " + achievementID + " progress " + progress);
+			if (!m_unlocked.Contains(achievementID)) Debug.Log("[gpgs] achievement " + achievementID + " progress " + progress);
+			if (progress >= 100) m_unlocked.Add(achievementID);
 			if (callback != null) callback(true);
 		}
 		public void ReportScore(long score, string board, Action<bool> callback)
