@@ -34,9 +34,19 @@ namespace Tests
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+				if (t.TypeInitializer != null) RunTypeInitializer(t);
 			}
 			Player.RemoteHandler = null;
+		}
+
+		// Reflection will not run a type initializer twice, so it is called from emitted code.
+		static void RunTypeInitializer(Type t)
+		{
+			var run = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+			var il = run.GetILGenerator();
+			il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+			il.Emit(System.Reflection.Emit.OpCodes.Ret);
+			((Action)run.CreateDelegate(typeof(Action)))();
 		}
 
 		public Game Run(params string[] commands)

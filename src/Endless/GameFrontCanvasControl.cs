@@ -135,6 +135,8 @@ namespace Endless
 					FlurryManager.logEvent ("Plus_Use_Meteor");
 				}
 
+			} else {
+				StartCoroutine("NoUseItem",itemId);
 			}
 		}
 
