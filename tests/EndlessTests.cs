@@ -42,9 +42,11 @@ namespace Tests
 		}
 
 		// Runs frames until the result screen shows the score.
-		static void Result(Game g)
+		static void Result(Game g) { Until(g, () => Result("ScoreText") != ""); }
+
+		static void Until(Game g, System.Func<bool> done)
 		{
-			for (int i = 0; i < 300 && Result("ScoreText") == ""; i++) g.Run("frames 1");
+			for (int i = 0; i < 300 && !done(); i++) g.Run("frames 1");
 		}
 
 		static T Cam<T>() where T : Component { return Camera.main.GetComponent<T>(); }
@@ -297,6 +299,263 @@ namespace Tests
 				Assert.Equal("3", Run("ScoreText"));
 				Assert.False(runway.Find("GoalTargetBox4/Glass(Clone)").gameObject.activeSelf);
 				Assert.NotNull(runway.Find("GoalTargetBox5/Object00(Clone)"));
+			}
+		}
+		[Fact]
+		public void E8_PauseResumeRetireAndHome()
+		{
+			using (var g = Play(Home()))
+			{
+				g.Run("click StopButton");
+				float z = Camera.main.transform.position.z;
+				g.Run("wait 1");
+				Assert.Equal(0f, Time.timeScale);
+				Assert.Equal(z, Camera.main.transform.position.z);
+				Assert.Contains("[ResumeButton]", g.Show());
+				g.Run("click ResumeButton", "wait 1");
+				Assert.True(Camera.main.transform.position.z > z + 3);
+				Assert.False(Game.Find("PauseGroup").activeSelf);
+				// Back from the background, a run in play pauses itself.
+				g.Run("pause on", "pause off");
+				Assert.True(Game.Find("PauseGroup").activeSelf);
+				Assert.Equal(0f, Time.timeScale);
+				g.Run("click RetireButton");
+				Assert.Equal(1f, Time.timeScale);
+				Result(g);
+				Assert.Contains("[ResultBackButton]", g.Show());
+				g.Run("click ResultBackButton", "wait 2.5", "click PlayButton", "wait 2", "click StopButton", "click HomeButton", "wait 1");
+				Assert.Contains("[sound] stop endlessBGM", g.Log);
+				Assert.Equal("Title", Engine.SceneName);
+				Assert.Equal(1f, Time.timeScale);
+			}
+		}
+
+		[Fact]
+		public void E9_ResultCreditsCoinsReportsTheScoreAndOffersTheAdBonusShareAndWayBack()
+		{
+			using (var g = Play(Home("AdWatchCountKey=1", "FeverTutorial=1")))
+			{
+				Clear(g, 10);
+				int score = Cam<ArrivalControl>().Score, bonus = Cam<ArrivalControl>().Bonus;
+				Assert.True(score >= 10);
+				g.Run("click StopButton", "click RetireButton");
+				Result(g);
+				Assert.Contains("[gpgs] score " + (score + bonus) + " to leaderboard YOUR_LEADERBOARD_ID_01", g.Log);
+				Assert.Equal(100 + score + bonus, PlayerPrefs.GetInt("EndlessCoin"));
+				Assert.Equal(0, PlayerPrefs.GetInt("AdWatchCountKey"));
+				Assert.True(Game.Find("NoAdBtn").activeSelf);
+				Assert.False(Game.Find("AdBtn").activeSelf);
+				Assert.False(Game.Find("PremiumButton").activeSelf);
+				g.Run("click NoAdBtn");
+				Assert.Contains("[adcolony] video shown in zone V4VCZone2", g.Log);
+				Assert.Equal(150 + score + bonus, PlayerPrefs.GetInt("EndlessCoin"));
+				Assert.False(Game.Find("NoAdBtn").activeSelf);
+				Assert.True(Game.Find("AdPoint").activeSelf);
+				g.Run("wait 1.3");
+				Assert.False(Game.Find("AdPoint").activeSelf);
+				g.Run("click ResultShareButton");
+				string shot = Path.Combine(g.Data, "screenShot.png");
+				Assert.Contains("[share] Score : " + (score + bonus) + " #CubicTourPlus  https://play.google.com/store/apps/details?id=com.example.puzzlegame.premium " + g.Data, g.Log);
+				Assert.True(File.Exists(shot));
+				g.Run("click ResultLeaderBoardButton", "click ResultAchievementButton");
+				Assert.Contains("[gpgs] show leaderboard YOUR_LEADERBOARD_ID_01", g.Log);
+				Assert.Contains("[gpgs] show achievements", g.Log);
+				g.Run("click ResultTitleButton", "wait 1");
+				Assert.Equal("Title", Engine.SceneName);
+			}
+		}
+
+		[Fact]
+		public void BackHomeClearsThePicksAndTheAddedBoxesAndTheNextRunStartsAfresh()
+		{
+			using (var g = Home())
+			{
+				g.Run("click ItemButton0");
+				Play(g);
+				Clear(g);
+				g.Run("click StopButton", "click RetireButton");
+				Result(g);
+				g.Run("click ResultBackButton", "wait 2.5");
+				Assert.Equal(new Vector3(-460, 619, -500), Camera.main.transform.position, new Near(0.01f));
+				Assert.Null(GameObject.Find("GoalTargetBox11"));
+				Assert.Equal(0, In("HomeFrontCanvas", "FadeGroup/BlinkGroup/SetBox0").transform.childCount);
+				Assert.True(Game.Find("ZodiacImageCanvas").activeSelf);
+				Play(g);
+				Assert.Equal("0", Run("ScoreText"));
+				// The best is the score with the dash bonus counted in on the result screen.
+				Assert.Equal("2", Run("BestScoreText"));
+				Assert.Equal(0.2f, In("GameFrontCanvas", "FadeGroup/SetBox0").GetComponent<Image>().color.a);
+				Assert.NotNull(GameObject.Find("runway1").transform.Find("GoalTargetBox1/Object00(Clone)"));
+			}
+		}
+
+		[Fact]
+		public void ExtraLifeGivesAFourthLifeForOneRunAndEveryRunShowsItsLives()
+		{
+			using (var g = Home())
+			{
+				g.Run("click ItemButton4");
+				Play(g);
+				Assert.True(In("GameFrontCanvas", "FadeGroup/LifeImage2_1").activeSelf);
+				Assert.False(In("GameFrontCanvas", "FadeGroup/LifeImage1_1").activeSelf);
+				Fail(g, 3);
+				Assert.Equal(GameControl.GameStatus.STAT_GAME, Cam<GameControl>().Status);
+				Assert.False(In("GameFrontCanvas", "FadeGroup/LifeImage4_2").activeSelf);
+				Assert.True(In("GameFrontCanvas", "FadeGroup/LifeImage4_1").activeSelf);
+				Fail(g);
+				Result(g);
+				Assert.Equal(GameControl.GameStatus.STAT_GAMEEND, Cam<GameControl>().Status);
+				Assert.True(Game.Find("ItemButton4").activeSelf);
+				Assert.Equal(0, Cam<GameControl>().LIFE_UP);
+				g.Run("click ResultBackButton", "wait 2.5");
+				Play(g);
+				Assert.True(In("GameFrontCanvas", "FadeGroup/LifeImage1_1").activeSelf);
+				Assert.All(new[] { "3_1", "3_2", "3_3" }, n => Assert.True(In("GameFrontCanvas", "FadeGroup/LifeImage" + n).activeSelf));
+				Fail(g, 3);
+				Result(g);
+				Assert.Equal(GameControl.GameStatus.STAT_GAMEEND, Cam<GameControl>().Status);
+			}
+		}
+
+		[Fact]
+		public void BlocksGrowEveryThreeClearsSpeedStepsEverySixAndAFailSlowsDown()
+		{
+			using (var g = Home())
+			{
+				PlayUntilSign(g, 7);
+				Clear(g, 2);
+				Assert.Equal("Object00(Clone)", Block().name);
+				Clear(g);
+				Assert.Contains(Block().name, new[] { "Object2(Clone)", "Object3(Clone)" });
+				Assert.Equal(Block().transform.position, Camera.main.transform.position + new Vector3(0, -1.3f, 8.9f), new Near(0.01f));
+				Clear(g, 2);
+				Assert.Equal("4.00", Run("SpeedLabel"));
+				Clear(g);
+				Assert.Contains(Block().name, new[] { "Object5(Clone)", "Object6(Clone)", "Object7(Clone)" });
+				Assert.Equal("6.00", Run("SpeedLabel"));
+				Assert.True(Game.Find("cloud2").activeSelf);
+				Fail(g);
+				Assert.True(Game.Find("cloud1").activeSelf);
+				g.Run("wait 2");
+				Assert.Equal("4.00", Run("SpeedLabel"));
+			}
+		}
+
+		[Fact]
+		public void E10_ASignIsBoughtWithCoinsThenItsPostcardOpens()
+		{
+			using (var g = Home())
+			{
+				g.Run("click ZodiacImage2");
+				string dialog = g.Show();
+				Assert.Contains("BuyText: 50", dialog);
+				Assert.DoesNotContain("[PlayButton]", dialog);
+				Assert.False(RayCasterForZodiacImages.throwRayCast);
+				g.Run("click BuyButton");
+				Assert.Equal(50, PlayerPrefs.GetInt("EndlessCoin"));
+				Assert.Equal(1, PlayerPrefs.GetInt("BoughtZodiac1"));
+				Assert.Contains("[gpgs] achievement YOUR_ACHIEVEMENT_ID_14 progress 100", g.Log);
+				Assert.Contains("[flurry] event Plus_Turus", g.Log);
+				Assert.Contains("CoinText: 000050", g.Show());
+				g.Run("wait 2");
+				Assert.True(Game.Find("Name1").activeSelf);
+				Assert.Contains("[PostCardViewButton]", g.Show());
+				Assert.True(Game.Find("ComboBack1").activeSelf);
+			}
+		}
+
+		[Fact]
+		public void SignsCostTheirPriceAndTooFewCoinsBuyNothing()
+		{
+			using (var g = Home())
+			{
+				g.Run("click ZodiacImage3");
+				Assert.Contains("BuyText: 100", g.Show());
+				Assert.True(Game.Find("BuyButton").activeSelf);
+				g.Run("click ZodiacBackButton");
+				Assert.True(RayCasterForZodiacImages.throwRayCast);
+				// A tap on a sign's image opens it too; while its dialog is open, other taps do nothing.
+				g.Run("tapon ZodiacSign4");
+				Assert.Contains("BuyText: 150", g.Show());
+				Assert.False(Game.Find("BuyButton").activeSelf);
+				Assert.Equal(0.3f, Game.Find("ImageStar").GetComponent<Image>().color.a, 3);
+				g.Run("tapon ZodiacSign1");
+				Assert.Contains("BuyText: 150", g.Show());
+				g.Run("click BuyButton", "click ZodiacBackButton");
+				Assert.Contains("no active button BuyButton", g.Log);
+				Assert.Equal(100, PlayerPrefs.GetInt("EndlessCoin", 100));
+				Assert.False(PlayerPrefs.HasKey("BoughtZodiac3"));
+				Assert.Contains("[PlayButton]", g.Show());
+				// Exactly the price is enough: Gemini's 100 leaves nothing.
+				g.Run("click ZodiacImage3", "click BuyButton");
+				Assert.Equal(0, PlayerPrefs.GetInt("EndlessCoin"));
+				Assert.Equal(1, PlayerPrefs.GetInt("BoughtZodiac2"));
+			}
+		}
+
+		[Fact]
+		public void E11_PostcardOpensSharesItsImageOrAScreenshotAndGoesBackHome()
+		{
+			using (var g = Home("BoughtZodiac1=1"))
+			{
+				GameObject star = Game.Find("ComboBack1").transform.Find("SingleStar").gameObject;
+				g.Run("click ZodiacImage2", "wait 3");
+				Assert.Equal(100, PlayerPrefs.GetInt("EndlessCoin", 100));
+				Assert.Equal(1f, star.GetComponent<SpriteRenderer>().color.a);
+				float turn = star.transform.localEulerAngles.z;
+				g.Run("frames 10");
+				Assert.NotEqual(turn, star.transform.localEulerAngles.z);
+				g.Run("click PostCardViewButton");
+				Assert.Equal("Post1", In("GameFrontCanvas", "PostCardCanvas/Mask/Content").GetComponent<Image>().sprite.name);
+				Assert.False(Game.Find("PostCardShareButton").activeSelf);
+				g.Run("click PostCardShareImageButton");
+				string post = Path.Combine(g.Data, "Post1.png");
+				Assert.Contains("[share] Present position : Taurus #CubicTourPlus  https://play.google.com/store/apps/details?id=com.example.puzzlegame.premium " + g.Data + "/Post1.png", g.Log);
+				Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(post).Take(4));
+				g.Run("click PostCardCloseButton", "click PostCardShareButton");
+				Assert.False(Game.Find("PostCardCanvas").activeSelf);
+				Assert.Contains("[share] share https://play.google.com/store/apps/details?id=com.example.puzzlegame.premium " + g.Data + "/screenShot.png", g.Log);
+				g.Run("click PostCardBackButton", "wait 2.5");
+				Assert.Contains("[PlayButton]", g.Show());
+				Assert.False(Game.Find("ComboBack1").activeSelf);
+				Assert.Equal(0f, star.GetComponent<SpriteRenderer>().color.a);
+				Assert.True(RayCasterForZodiacImages.throwRayCast);
+				Assert.DoesNotContain("[exception]", g.Log);
+			}
+		}
+
+		[Fact]
+		public void C2_HomeOpensTheLeaderboardAndAchievements()
+		{
+			using (var g = Home())
+			{
+				g.Run("click LeaderBoardButton", "click AchievementButton");
+				Assert.Contains("[gpgs] show leaderboard YOUR_LEADERBOARD_ID_01", g.Log);
+				Assert.Contains("[gpgs] show achievements", g.Log);
+			}
+		}
+
+		[Fact]
+		public void C5_DashSmashBreakSparksAndTheBlinkingHome()
+		{
+			using (var g = Home())
+			{
+				float rotation = Game.Find("HomeBackImage").transform.localEulerAngles.z;
+				Assert.InRange(In("HomeFrontCanvas", "FadeGroup/BlinkGroup").GetComponent<CanvasGroup>().alpha, 0.05f, 0.2f);
+				Play(g);
+				Assert.NotEqual(rotation, Game.Find("HomeBackImage").transform.localEulerAngles.z);
+				g.Run("click FButton", "frames 3", "tap 360 400");
+				Assert.True(Game.Find("EF_Smash").activeSelf);
+				Assert.Contains(Engine.Objects, o => o.name == "Spark(Clone)" && o.GetComponent<EF_ModelTransform>() != null);
+				Until(g, () => Game.Find("EF_Break(Clone)") != null);
+				g.Run("frames 2");
+				GameObject shards = Game.Find("EF_Break(Clone)");
+				Assert.Equal(new Vector3(0, 0, -72), shards.transform.position, new Near(0.01f));
+				Assert.Contains(Engine.Objects, o => o.name == "GlassSpark(Clone)" && o.GetComponent<EF_CameraZoffset>() != null);
+				Assert.False(Game.Find("EF_Smash").activeSelf);
+				g.Run("wait 2");
+				Assert.False(shards);
+				Assert.DoesNotContain(Engine.Objects, o => o.name == "GlassSpark(Clone)");
 			}
 		}
 	}
