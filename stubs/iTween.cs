@@ -38,7 +38,11 @@ public class iTween : MonoBehaviour
 	public static void StopByName(GameObject target, string name)
 	{
 		foreach (iTween t in target.GetComponents<iTween>())
-			if (t.m_name == name) Destroy(t);
+			if (t.m_name == name)
+			{
+				t.enabled = false;
+				Destroy(t);
+			}
 	}
 
 	static void Launch(GameObject target, string type, Hashtable args)

@@ -302,6 +302,19 @@ namespace Tests
 			}
 		}
 		[Fact]
+		public void AnItemUsedWhileSlowedByAFailBringsBackTheNormalSpeed()
+		{
+			using (var g = Home())
+			{
+				g.Run("click ItemButton0");
+				Fail(Play(g));
+				Assert.NotEqual("4.00", Run("SpeedLabel"));
+				g.Run("click ItemSetButton0", "frames 2");
+				Assert.Equal("4.00", Run("SpeedLabel"));
+			}
+		}
+
+		[Fact]
 		public void E8_PauseResumeRetireAndHome()
 		{
 			using (var g = Play(Home()))
