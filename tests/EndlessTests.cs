@@ -281,8 +281,10 @@ namespace Tests
 			{
 				g.Run("click ItemButton3", "click ItemButton2", "click ItemButton0");
 				Play(g);
-				g.Run("click ItemSetButton0", "frames 10");
+				g.Run("click ItemSetButton0", "frames 30");
 				Assert.NotNull(GameObject.Find("ItemMeteorParticle"));
+				// Each meteor spark shows one tile of its 2 x 2 sheet, on a mesh of its own.
+				Assert.All(Engine.Objects.Where(o => o.name == "MeteorSpark(Clone)"), o => Assert.Equal(0.5f, o.GetComponent<MeshFilter>().mesh.uv[1].x));
 				g.Run("wait 3");
 				Assert.Null(GameObject.Find("ItemMeteorParticle"));
 				Assert.Equal("3", Run("ScoreText"));

@@ -344,7 +344,7 @@ namespace Host
 				fx.lifeTime = 0.5f;
 				if (uvSheet)
 				{
-					spark.GetComponent<MeshFilter>().mesh.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) };
+					spark.GetComponent<MeshFilter>().mesh = new Mesh { uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) } };
 					spark.AddComponent<EF_DefineMeshUV>();
 				}
 				return spark;

@@ -184,7 +184,25 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Sprite sprite;
 	}
-	public sealed class MeshFilter : Component { public Mesh mesh; }
+	public sealed class MeshFilter : Component
+	{
+		Mesh m_mesh;
+		bool m_instanced;
+		// As in Unity, reading mesh gives this filter its own copy of the shared one.
+		public Mesh mesh
+		{
+			get
+			{
+				if (!m_instanced && m_mesh != null)
+				{
+					m_mesh = new Mesh { name = m_mesh.name, vertices = (Vector3[])m_mesh.vertices.Clone(), uv = (Vector2[])m_mesh.uv.Clone() };
+					m_instanced = true;
+				}
+				return m_mesh;
+			}
+			set { m_mesh = value; m_instanced = false; }
+		}
+	}
 	public sealed class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
