@@ -573,14 +573,14 @@ namespace Tests
 				Assert.DoesNotContain(Engine.Objects, o => o.name == "GlassSpark(Clone)");
 			}
 		}
-	}
 
-	// Compares vectors within a tolerance.
-	class Near : System.Collections.Generic.IEqualityComparer<Vector3>
-	{
-		readonly float m_tolerance;
-		public Near(float tolerance) { m_tolerance = tolerance; }
-		public bool Equals(Vector3 a, Vector3 b) { return (a - b).magnitude <= m_tolerance; }
-		public int GetHashCode(Vector3 v) { return 0; }
+		// Compares vectors within a tolerance.
+		sealed class Near : System.Collections.Generic.IEqualityComparer<Vector3>
+		{
+			readonly float m_tolerance;
+			public Near(float tolerance) { m_tolerance = tolerance; }
+			public bool Equals(Vector3 a, Vector3 b) { return (a - b).magnitude <= m_tolerance; }
+			public int GetHashCode(Vector3 v) { return 0; }
+		}
 	}
 }
