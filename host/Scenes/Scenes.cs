@@ -21,6 +21,7 @@ namespace Host
 			Engine.Scenes["Title"] = Title;
 			Engine.Scenes["MainMultiplayer"] = MainMultiplayer;
 			Player.RemoteHandler = Remote.Handle;
+			Engine.Scenes["MainEndress"] = MainEndress;
 		}
 
 		public static GameObject Make(string name, Transform parent = null, string tag = null)
