@@ -19,6 +19,7 @@ namespace Host
 		public static void Register()
 		{
 			Engine.Scenes["Title"] = Title;
+			Engine.Scenes["MainClassic"] = MainClassic;
 		}
 
 		public static GameObject Make(string name, Transform parent = null, string tag = null)

@@ -112,7 +112,7 @@ public class GameControl : MonoBehaviour {
 
 		Physics.gravity = new Vector3 (0, -gravity, 0);
 		m_guiControl.OnGameStart = OnGameStart;
-		m_checkClear.OnGameOver = OnGameOver;
+		m_checkClear.OnGameOver = () => OnGameOver();
 		
 		//カメラの高さを設定
 		m_cameraControl.SetHomeY(m_cameraControl.initPosition.y + flameHeight * Mathf.Min(Mathf.Floor(PlayerPrefs.GetInt("nextStage")/4f), 10));

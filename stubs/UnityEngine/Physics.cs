@@ -131,6 +131,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		const int IgnoreRaycastLayer = 2;
 		static Vector3 s_gravity = new Vector3(0, -9.81f, 0);
 		static HashSet<long> s_contacts = new HashSet<long>();
 		static List<Collider> s_colliders = new List<Collider>();
@@ -162,6 +163,7 @@ namespace UnityEngine
 			float best = distance;
 			foreach (Collider c in ActiveColliders(Engine.LiveObjects()))
 			{
+				if (c.gameObject.layer == IgnoreRaycastLayer) continue; // as Unity's default layer mask
 				float d;
 				if (c.Raycast(ray, out d) && d <= best)
 				{
@@ -189,11 +191,12 @@ namespace UnityEngine
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				Rigidbody ra = colliders[i].attachedRigidbody;
+				if (ra == null) continue;
 				for (int j = 0; j < colliders.Count; j++)
 				{
 					if (i == j) continue;
 					Rigidbody rb = colliders[j].attachedRigidbody;
-					if (ra == null || ra == rb) continue;
+					if (ra == rb) continue;
 					if (rb != null && j < i) continue; // a pair of two bodies is looked at once
 					Collider a = colliders[i], b = colliders[j];
 					long key = Math.Min(a.m_id, b.m_id) * 1000000007L + Math.Max(a.m_id, b.m_id);
