@@ -47,7 +47,7 @@ namespace Classic
 				}, new List<Vector3>(){
 					new Vector3(0, 0, 270), new Vector3(0, 180, 180), new Vector3(180, 0, 0), new Vector3(180, 180, 90)
 				}, new List<Vector3>(){
-					new Vector3(0, 90, 0), new Vector3(0, 90, 90), new Vector3(0, 270, 0), new Vector3(0, 270, 90), new Vector3(180, 90, 180), new Vector3(0, 90, 270), new Vector3(180, 270, 180), new Vector3(180, 270, 270)
+					new Vector3(0, 90, 0), new Vector3(0, 90, 90), new Vector3(0, 270, 0), new Vector3(0, 270, 90), new Vector3(180, 90, 180), new Vector3(180, 90, 270), new Vector3(180, 270, 180), new Vector3(180, 270, 270)
 				}, new List<Vector3>(){
 					new Vector3(0, 90, 180), new Vector3(0, 90, 270), new Vector3(0, 270, 180), new Vector3(0, 270, 270), new Vector3(180, 90, 0), new Vector3(180, 90, 90), new Vector3(180, 270, 0), new Vector3(180, 270, 90)
 				}, new List<Vector3>(){
@@ -62,7 +62,7 @@ namespace Classic
 				}, new List<Vector3>(){
 					new Vector3(0, 0, 90), new Vector3(0, 180, 0), new Vector3(0, 270, 0), new Vector3(0, 270, 90), new Vector3(180, 0, 180), new Vector3(180, 90, 180), new Vector3(180, 90, 270), new Vector3(180, 180, 270), new Vector3(270, 0, 90), new Vector3(270, 0, 180), new Vector3(270, 90, 0), new Vector3(270, 90, 90), new Vector3(270, 180, 0), new Vector3(270, 180, 270), new Vector3(270, 270, 180), new Vector3(270, 270, 270)
 				}, new List<Vector3>(){
-					new Vector3(0, 0, 180), new Vector3(0, 180, 370), new Vector3(0, 270, 180), new Vector3(0, 270, 270), new Vector3(90, 0, 90), new Vector3(90, 0, 180), new Vector3(90, 90, 180), new Vector3(90, 90, 270), new Vector3(90, 180, 0), new Vector3(90, 180, 270), new Vector3(90, 270, 0), new Vector3(90, 270, 90), new Vector3(180, 0, 90), new Vector3(180, 90, 0), new Vector3(180, 90, 90), new Vector3(180, 180, 0)
+					new Vector3(0, 0, 180), new Vector3(0, 180, 270), new Vector3(0, 270, 180), new Vector3(0, 270, 270), new Vector3(90, 0, 90), new Vector3(90, 0, 180), new Vector3(90, 90, 180), new Vector3(90, 90, 270), new Vector3(90, 180, 0), new Vector3(90, 180, 270), new Vector3(90, 270, 0), new Vector3(90, 270, 90), new Vector3(180, 0, 90), new Vector3(180, 90, 0), new Vector3(180, 90, 90), new Vector3(180, 180, 0)
 				}, new List<Vector3>(){
 					new Vector3(0, 0, 270), new Vector3(0, 90, 180), new Vector3(0, 90, 270), new Vector3(0, 180, 180), new Vector3(90, 0, 0), new Vector3(90, 0, 270), new Vector3(90, 90, 0), new Vector3(90, 90, 90), new Vector3(90, 180, 90), new Vector3(90, 180, 180), new Vector3(90, 270, 180), new Vector3(90, 270, 270), new Vector3(180, 0, 0), new Vector3(180, 180, 90), new Vector3(180, 270, 0), new Vector3(180, 270, 90)
 				}

@@ -1,0 +1,346 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class ClassicTests
+	{
+		const string Right = "swipe 200 500 500 500", Down = "swipe 360 700 360 400", SpeedUp = "tap 360 500";
+		const string StopButton = "tap 680 1200", PlayButton = "tap 360 768", BackButton = "tap 360 512";
+
+		// A saved game (progress the player made earlier), then Classic from the Title, the camera home.
+		static Game StartClassic(int nextStage = -1, bool tutorialsDone = true, params string[] prefs)
+		{
+			var g = new Game();
+			if (nextStage >= 0) PlayerPrefs.SetInt("nextStage", nextStage);
+			if (tutorialsDone)
+			{
+				PlayerPrefs.SetInt("SelectMapTutorial", 1);
+				PlayerPrefs.SetInt("RotateTutorial", 1);
+			}
+			for (int i = 0; i + 1 < prefs.Length; i += 2)
+			{
+				if (prefs[i + 1].Contains(".")) PlayerPrefs.SetFloat(prefs[i], float.Parse(prefs[i + 1], System.Globalization.CultureInfo.InvariantCulture));
+				else PlayerPrefs.SetInt(prefs[i], int.Parse(prefs[i + 1]));
+			}
+			return g.Run("click ClassicButton", "wait 1", "wait 2");
+		}
+
+		static string TapRunway(int stage) { return "tapon runway" + (stage + 1) + "/Wall3/Underwall"; }
+
+		static Classic.GameControl Control { get { return Camera.main.GetComponent<Classic.GameControl>(); } }
+		static Classic.GUIControl Gui { get { return Camera.main.GetComponent<Classic.GUIControl>(); } }
+
+		static GameObject Block()
+		{
+			return Engine.Objects.FirstOrDefault(o => o.name.StartsWith("Object") && o.GetComponent<Rigidbody>() != null);
+		}
+
+		static GameObject Goal()
+		{
+			return Engine.Objects.FirstOrDefault(o => o.name.StartsWith("Object") && o.transform.parent != null && o.transform.parent.name.StartsWith("GoalTargetBox"));
+		}
+
+		static void RunUntil(Game g, Func<bool> done, float seconds = 30)
+		{
+			for (float t = 0; t < seconds && !done(); t += 0.1f) g.Run("wait 0.1");
+			Assert.True(done(), "timed out");
+		}
+
+		static Vector3 Z(string name) { return Game.Find(name).transform.position; }
+
+		// Turns the block to the goal's pose with swipes, as a player would: a right and a down swipe
+		// show which turn each gives on this runway, then the shortest run of swipes follows.
+		static void TurnToGoal(Game g)
+		{
+			Transform block = Block().transform;
+			var turns = new Dictionary<string, Quaternion>();
+			foreach (string swipe in new[] { Right, Down })
+			{
+				Quaternion before = block.rotation;
+				g.Run(swipe);
+				Quaternion turn = block.rotation * Quaternion.Inverse(before);
+				turns[swipe] = turn;
+				turns[Reverse(swipe)] = Quaternion.Inverse(turn);
+			}
+			Quaternion goal = Goal().transform.rotation;
+			var paths = new List<KeyValuePair<Quaternion, List<string>>> { new KeyValuePair<Quaternion, List<string>>(block.rotation, new List<string>()) };
+			for (int i = 0; i < paths.Count && Quaternion.Angle(paths[i].Key, goal) > 1; i++)
+				foreach (var turn in turns)
+				{
+					Quaternion next = turn.Value * paths[i].Key;
+					if (paths.Any(p => Quaternion.Angle(p.Key, next) < 1)) continue;
+					paths.Add(new KeyValuePair<Quaternion, List<string>>(next, new List<string>(paths[i].Value) { turn.Key }));
+				}
+			g.Run(paths.First(p => Quaternion.Angle(p.Key, goal) < 1).Value.ToArray());
+			Assert.True(Quaternion.Angle(block.rotation, goal) < 1);
+		}
+
+		static string Reverse(string swipe)
+		{
+			string[] a = swipe.Split(' ');
+			return string.Join(" ", a[0], a[3], a[4], a[1], a[2]);
+		}
+
+		// Passes the current goal box: turn, then tap to speed up until the box is reached.
+		static void PassBox(Game g)
+		{
+			GameObject goal = Goal();
+			TurnToGoal(g);
+			g.Run(SpeedUp);
+			RunUntil(g, () => goal == null);
+		}
+
+		// Plays a stage from the map to its clear, back on the map.
+		static void ClearStage(Game g, int stage)
+		{
+			g.Run(TapRunway(stage), "wait 2.5");
+			for (int box = 0; box < 5; box++) PassBox(g);
+			RunUntil(g, () => Gui.mapFlag);
+		}
+
+		[Fact]
+		public void K1_MapShowsOpenRunwaysFurnaceCameraHeightAndTotals()
+		{
+			using (var g = StartClassic(5, true, "scoreInStage0", "3", "totalTimeScore", "12.34", "EndlessCoin", "42"))
+			{
+				string show = g.Show();
+				Assert.Contains("TotalScore: 1234", show);
+				Assert.Contains("CoinText: 000042", show);
+				Assert.Contains("camera at (-460.0, 920.0, -500.0) angles (30.0, 50.0, 0.0)", show);
+				Assert.Equal(new Vector3(0, 450, -150), Z("Flame"));
+				Assert.Equal(47, Enumerable.Range(1, 47).Count(i => GameObject.Find("runway" + i) != null));
+				Assert.True(GameObject.Find("runway6/GoalTargetBox1").collider.enabled);
+				Assert.True(GameObject.Find("runway6/CubeWireMergeA").renderer.enabled);
+				Assert.False(GameObject.Find("runway7/GoalTargetBox1").collider.enabled);
+				Assert.False(GameObject.Find("runway7/CubeWireMergeA").renderer.enabled);
+				// Three stars on stage 1: its first three walls stand; the next stage's walls are lit.
+				Assert.True(GameObject.Find("runway1/Wall3/Leftwall").renderer.enabled);
+				Assert.False(GameObject.Find("runway1/Wall4/Leftwall").renderer.enabled);
+				Assert.Equal("wallLighting", GameObject.Find("runway6/Wall1/Leftwall").renderer.sharedMaterial.name);
+				Assert.Equal(1f, GameObject.Find("ButtonCanvas").GetComponent<CanvasGroup>().alpha);
+				Assert.DoesNotContain("[exception]", g.Log);
+				Assert.DoesNotContain("[error]", g.Log);
+			}
+		}
+
+		[Fact]
+		public void K2_FirstRunFingerPointsAtTheFirstRunwayUntilItIsTapped()
+		{
+			using (var g = StartClassic(-1, false))
+			{
+				Assert.True(Game.Find("Tap").activeSelf);
+				Assert.Equal(new Vector3(-0.95f, -2.25f, 10), Game.Find("Tap").transform.localPosition);
+				Assert.Equal(0, PlayerPrefs.GetInt("SelectMapTutorial"));
+				g.Run(TapRunway(0));
+				Assert.False(Game.Find("Tap").activeSelf);
+				Assert.Equal(1, PlayerPrefs.GetInt("SelectMapTutorial"));
+				Assert.Contains("[sound] play button volume 1", g.Log);
+				Assert.Equal(Classic.GameControl.GameStatus.STAT_GAME, Control.Status);
+			}
+		}
+
+		[Fact]
+		public void K3_TappingAnOpenRunwayStartsItsStageALockedOneDoesNothing()
+		{
+			using (var g = StartClassic(2))
+			{
+				int n = g.Player.Output.Count;
+				g.Run(TapRunway(3), "wait 1");
+				Assert.Equal(Classic.GameControl.GameStatus.STAT_HOME, Control.Status);
+				Assert.DoesNotContain("[sound] play button", g.Since(n));
+				g.Run(TapRunway(2), "wait 2.5");
+				Assert.Contains("[sound] play button volume 1", g.Log);
+				Assert.Equal(2, Camera.main.GetComponent<Classic.MapControl>().GetStage());
+				Assert.Equal("runway3", Goal().transform.parent.parent.name);
+			}
+		}
+
+		[Fact]
+		public void K4_FlickMovesTheMapOneLevelWithinTheOpenLevels()
+		{
+			using (var g = StartClassic(8))
+			{
+				Assert.Equal(1220f, Camera.main.transform.position.y);
+				g.Run("swipe 360 300 360 900", "wait 1");
+				Assert.Equal(920f, Camera.main.transform.position.y, 3);
+				Assert.Equal(450f, Z("Flame").y, 3);
+				g.Run("swipe 360 300 360 900", "wait 1", "swipe 360 300 360 900", "wait 1");
+				Assert.Equal(620f, Camera.main.transform.position.y, 3);
+				g.Run("swipe 360 900 360 300", "wait 1", "swipe 360 900 360 300", "wait 1", "swipe 360 900 360 300", "wait 1");
+				Assert.Equal(1220f, Camera.main.transform.position.y, 3);
+				Assert.Equal(750f, Z("Flame").y, 3);
+				Assert.Equal(4, g.Log.Split('\n').Count(l => l == "[sound] play rotate volume 1"));
+			}
+		}
+
+		[Fact]
+		public void K5_StartingAStageFliesInLaysGlassAndRunsTheCameraWithTheBlock()
+		{
+			using (var g = StartClassic(0))
+			{
+				g.Run(TapRunway(0), "wait 1");
+				Assert.InRange(GameObject.Find("ButtonCanvas").GetComponent<CanvasGroup>().alpha, 0.1f, 0.9f);
+				Assert.False(GameObject.Find("OpenAllStageButton").GetComponent<UnityEngine.UI.Button>().enabled);
+				Assert.Contains("[sound] fade BGMRhythm to 1", g.Log);
+				g.Run("wait 1.5");
+				Assert.Null(GameObject.Find("ButtonCanvas"));
+				Assert.True(Game.Find("OpenAllStageButton").GetComponent<UnityEngine.UI.Button>().enabled);
+				Assert.Equal(5, Enumerable.Range(1, 5).Count(i => GameObject.Find("runway1/GoalTargetBox" + i + "/Glass(Clone)") != null));
+				Assert.Equal(50f, Camera.main.fieldOfView);
+				Vector3 cam = Camera.main.transform.position;
+				Assert.True(Vector3.Distance(Block().transform.position, cam + new Vector3(0, -1.3f, 8.9f)) < 0.01f);
+				Assert.Equal("GoalTargetBox1", Goal().transform.parent.name);
+				Assert.Equal(Camera.main.GetComponent<Classic.CheckClear>().ClearRotation[0], Goal().transform.eulerAngles);
+				g.Run("wait 1");
+				Assert.Equal(4f, Camera.main.transform.position.z - cam.z, 1);
+				Assert.True(Vector3.Distance(Block().transform.position, Camera.main.transform.position + new Vector3(0, -1.3f, 8.9f)) < 0.01f);
+			}
+		}
+
+		[Fact]
+		public void K6_FirstStageTeachesRotateUpRotateRightAndSpeedUp()
+		{
+			using (var g = StartClassic(-1, false))
+			{
+				g.Run(TapRunway(0), "wait 2.5");
+				Assert.Equal(0f, Time.timeScale);
+				Assert.True(Game.Find("Flick").activeSelf);
+				Assert.Equal("Blink", Game.Find("GoalTarget").GetComponent<Animation>().playing);
+				g.Run("swipe 360 700 360 500", "wait 1");
+				Assert.Equal(new Vector3(270, 0, 0), Block().transform.eulerAngles);
+				Assert.Equal(0f, Time.timeScale);
+				g.Run("swipe 200 600 500 600", "wait 1");
+				Assert.Equal(new Vector3(270, 270, 0), Block().transform.eulerAngles);
+				Assert.Equal("Camera", Game.Find("Target").transform.parent.name);
+				Assert.True(Game.Find("Tap").activeSelf);
+				float z = Camera.main.transform.position.z;
+				g.Run(SpeedUp, "wait 1.5");
+				Assert.Equal(1f, Time.timeScale);
+				Assert.True(Camera.main.transform.position.z - z > 30);
+				Assert.False(Game.Find("Tap").activeSelf);
+				Assert.False(Game.Find("Target").activeSelf);
+				Assert.Equal(1, PlayerPrefs.GetInt("RotateTutorial"));
+				RunUntil(g, () => Goal().transform.parent.name == "GoalTargetBox2");
+			}
+		}
+
+		[Fact]
+		public void K7_SwipesTurnTheBlockAQuarterAShortDragSpringsBack()
+		{
+			using (var g = StartClassic(0))
+			{
+				g.Run(TapRunway(0), "wait 2.5");
+				Transform block = Block().transform;
+				g.Run(Right);
+				Assert.Equal(new Vector3(0, 270, 0), block.eulerAngles);
+				Assert.Contains("[sound] play rotate volume 1", g.Log);
+				g.Run(Reverse(Right), Down);
+				Assert.Equal(new Vector3(270, 0, 0), block.eulerAngles);
+				g.Run("swipe 360 400 360 700");
+				Assert.Equal(Vector3.zero, block.eulerAngles);
+				// A drag past 5% of the width turns the block with the finger; let go short of 20%, it turns back.
+				Input.QueueFinger(TouchPhase.Began, new Vector2(300, 500));
+				Input.QueueFinger(TouchPhase.Moved, new Vector2(380, 500));
+				g.Run("frames 2");
+				Assert.Equal(360 - 2.5f * 80 / 720 * 90, block.eulerAngles.y, 1);
+				Input.QueueFinger(TouchPhase.Ended, new Vector2(380, 500));
+				g.Run("wait 0.5");
+				Assert.Equal(Vector3.zero, block.eulerAngles);
+			}
+		}
+
+		[Fact]
+		public void K8_ATapSpeedsTheCameraUpUntilTheNextBox()
+		{
+			using (var g = StartClassic(0))
+			{
+				g.Run(TapRunway(0), "wait 2.5");
+				float z = Camera.main.transform.position.z;
+				g.Run("wait 1");
+				Assert.Equal(4f, Camera.main.transform.position.z - z, 1);
+				TurnToGoal(g);
+				z = Camera.main.transform.position.z;
+				g.Run(SpeedUp, "wait 0.3");
+				Assert.Contains("[sound] play speedUp volume 1", g.Log);
+				Assert.True(Camera.main.transform.position.z - z > 10);
+				RunUntil(g, () => Goal().transform.parent.name == "GoalTargetBox2");
+				z = Camera.main.transform.position.z;
+				g.Run("wait 1");
+				Assert.Equal(4f, Camera.main.transform.position.z - z, 1);
+			}
+		}
+
+		[Fact]
+		public void K9_TheRightPoseBreaksTheGlassAndTheNextGoalAppears()
+		{
+			using (var g = StartClassic(0))
+			{
+				g.Run(TapRunway(0), "wait 2.5");
+				GameObject first = Goal();
+				PassBox(g);
+				Assert.False(GameObject.Find("runway1").transform.Find("GoalTargetBox1/Glass(Clone)").gameObject.activeSelf);
+				Assert.NotNull(Game.Find("BreakEffect(Clone)"));
+				Assert.Equal("GoalTargetBox2", Goal().transform.parent.name);
+				Assert.Equal(Camera.main.GetComponent<Classic.CheckClear>().ClearRotation[1], Goal().transform.eulerAngles);
+				Assert.Equal(Classic.GameControl.GameStatus.STAT_GAME, Control.Status);
+				Assert.DoesNotContain("[sound] play hit", g.Log);
+			}
+		}
+
+		[Fact]
+		public void K10_TheWrongPoseFailsAndReturnsToTheMapSavingNothing()
+		{
+			using (var g = StartClassic(0))
+			{
+				g.Run(TapRunway(0), "wait 2.5", SpeedUp);
+				RunUntil(g, () => g.Log.Contains("[sound] play hit volume 1"));
+				Assert.NotNull(Game.Find("FailEffect(Clone)"));
+				Assert.Contains("[sound] fade BGMRhythm to 0", g.Log);
+				RunUntil(g, () => Gui.mapFlag);
+				Assert.Equal(new Vector3(-460, 620, -500), Camera.main.transform.position);
+				Assert.Null(Block());
+				Assert.Null(Goal());
+				Assert.Null(Game.Find("Glass(Clone)"));
+				Assert.True(GameObject.Find("ButtonCanvas").activeSelf);
+				Assert.Equal(0, PlayerPrefs.GetInt("nextStage"));
+				Assert.Equal(0, PlayerPrefs.GetInt("scoreInStage0"));
+				g.Run(TapRunway(0), "wait 2.5");
+				Assert.Equal("GoalTargetBox1", Goal().transform.parent.name);
+			}
+		}
+
+		[Fact]
+		public void K11_StageClearSavesScoresCoinsUnlocksRaisesTheFurnaceAndLightsTheNextStage()
+		{
+			using (var g = StartClassic(3, true, "timeScoreInStage0", "40.5"))
+			{
+				ClearStage(g, 3);
+				int score = PlayerPrefs.GetInt("scoreInStage3");
+				float time = PlayerPrefs.GetFloat("timeScoreInStage3");
+				Assert.InRange(score, 1, 5);
+				Assert.True(time > 0);
+				Assert.Equal(40.5f + time, PlayerPrefs.GetFloat("totalTimeScore"), 3);
+				Assert.Equal(4, PlayerPrefs.GetInt("nextStage"));
+				Assert.Equal(100 + score, PlayerPrefs.GetInt("EndlessCoin"));
+				string show = g.Show();
+				Assert.Contains("TotalScore: " + (int)((40.5f + time) * 100), show);
+				Assert.Contains("CoinText: " + (100 + score).ToString("D6"), show);
+				Assert.Equal(score, g.Log.Split('\n').Count(l => l == "[sound] play score volume 1"));
+				Assert.Contains("[sound] play stageAppear volume 1", g.Log);
+				Assert.True(GameObject.Find("runway5/GoalTargetBox1").collider.enabled);
+				Assert.Contains("[gpgs] achievement YOUR_ACHIEVEMENT_ID_01 progress 100", g.Log);
+				Assert.Contains("[flurry] event Clasic_Aries", g.Log);
+				Assert.Equal(920f, Camera.main.transform.position.y, 3);
+				Assert.Equal(450f, Z("Flame").y, 3);
+				Assert.Equal(1, PlayerPrefs.GetInt("BlinkFlag"));
+				Assert.Equal("wallLighting", GameObject.Find("runway5/Wall1/Leftwall").renderer.sharedMaterial.name);
+				Assert.True(GameObject.Find("runway4/Wall" + score + "/Leftwall").renderer.enabled);
+				Assert.DoesNotContain("[exception]", g.Log);
+			}
+		}
+	}
+}
