@@ -342,5 +342,248 @@ namespace Tests
 				Assert.DoesNotContain("[exception]", g.Log);
 			}
 		}
+
+		[Fact]
+		public void K12_TheGaugeFadesInRunsDownWithTimeAndMarksTheBestTime()
+		{
+			using (var g = StartClassic(0, true, "timeScoreInStage0", "40.0"))
+			{
+				var score = Camera.main.GetComponent<Classic.ScoreControl>();
+				Assert.Equal(0f, score.ScoreMaterial.color.a);
+				g.Run(TapRunway(0), "wait 2.5");
+				Assert.Equal(score.getScoreBarX(65 - 40), score.HiScoreBar.transform.position.x, 3);
+				Assert.InRange(score.ScoreMaterial.color.a, 0.1f, 0.9f);
+				g.Run("wait 1");
+				Assert.Equal(1f, score.ScoreMaterial.color.a);
+				TurnToGoal(g);
+				RunUntil(g, () => score.Bar.transform.position.x < 2.1f);
+				Assert.InRange(Game.Find("Score5").transform.localScale.x, 0.5f, 0.8f);
+				Assert.Equal(1f, Game.Find("Score1").transform.localScale.x);
+				g.Run(SpeedUp);
+				RunUntil(g, () => Goal().transform.parent.name == "GoalTargetBox2");
+				g.Run(SpeedUp);
+				RunUntil(g, () => Gui.mapFlag);
+				Assert.Equal(0f, score.ScoreMaterial.color.a);
+				Assert.Equal(2.6f, score.Bar.transform.position.x, 3);
+				Assert.Equal(1f, Game.Find("Score5").transform.localScale.x);
+			}
+		}
+
+		[Fact]
+		public void K13_StopButtonPausesResumesAndGoesBackToTheMap()
+		{
+			using (var g = StartClassic(0))
+			{
+				g.Run(TapRunway(0), "wait 2.5", StopButton);
+				Assert.Equal(0f, Time.timeScale);
+				Assert.Contains("gui button [playButton] at", g.Show());
+				float z = Camera.main.transform.position.z;
+				g.Run("wait 1");
+				Assert.Equal(z, Camera.main.transform.position.z);
+				g.Run(PlayButton, "wait 1");
+				Assert.Equal(1f, Time.timeScale);
+				Assert.True(Camera.main.transform.position.z > z);
+				g.Run(StopButton, BackButton);
+				Assert.Equal(1f, Time.timeScale);
+				RunUntil(g, () => Gui.mapFlag);
+				Assert.DoesNotContain("[sound] play hit", g.Log);
+				Assert.Null(Game.Find("FailEffect(Clone)"));
+				Assert.Null(Block());
+				Assert.Equal(0, PlayerPrefs.GetInt("scoreInStage0"));
+				Assert.Equal(4, g.Log.Split('\n').Count(l => l == "[sound] play tap volume 1"));
+			}
+		}
+
+		[Fact]
+		public void K14_ConstellationViewOpensAfterFourStagesAndStopsTheBlink()
+		{
+			using (var g = StartClassic(4, true, "BlinkFlag", "1"))
+			{
+				Renderer blink = Game.Find("BlinkEffect").renderer;
+				var seen = new HashSet<bool>();
+				for (int i = 0; i < 12; i++) { g.Run("wait 0.1"); seen.Add(blink.enabled); }
+				Assert.Equal(2, seen.Count);
+				g.Run(StopButton, "wait 2");
+				Assert.Contains("[sound] play tap volume 1", g.Log);
+				Assert.Equal(Quaternion.Euler(-150, 50, 0).eulerAngles, Camera.main.transform.eulerAngles);
+				Assert.Equal(0, PlayerPrefs.GetInt("BlinkFlag"));
+				g.Run("wait 0.5");
+				Assert.False(blink.enabled);
+				g.Run(TapRunway(4), "wait 1");
+				Assert.Equal(Classic.GameControl.GameStatus.STAT_HOME, Control.Status);
+				g.Run(StopButton, "wait 2");
+				Assert.Equal(new Vector3(30, 50, 0), Camera.main.transform.eulerAngles);
+				g.Run(TapRunway(4), "wait 1");
+				Assert.Equal(Classic.GameControl.GameStatus.STAT_GAME, Control.Status);
+			}
+		}
+
+		[Fact]
+		public void K15_APostcardOpensFromItsConstellationSharesAndCloses()
+		{
+			using (var g = StartClassic(8))
+			{
+				g.Run(StopButton, "wait 2.5", "tap 494 1045");
+				Assert.True(GameObject.Find("PostCardCanvas").activeSelf);
+				Assert.Equal("Post0", GameObject.Find("PostCardCanvas/Mask/Content").GetComponent<UnityEngine.UI.Image>().sprite.name);
+				g.Run("click ShareButton");
+				Assert.Contains("[share] Present position : Aries ", g.Log);
+				Assert.Contains("| https://play.google.com/store/apps/details?id=", g.Log);
+				Assert.True(System.IO.File.Exists(System.IO.Path.Combine(g.Data, "Post0.png")));
+				g.Run("click CloseButton");
+				Assert.Null(GameObject.Find("PostCardCanvas"));
+				Assert.True(Gui.picturesFlag);
+				g.Run("wait 2.5", "tap 494 1045");
+				Assert.True(GameObject.Find("PostCardCanvas").activeSelf);
+			}
+		}
+
+		[Fact]
+		public void K16_ClearingTheLastStageShowsTheEndOfContent()
+		{
+			using (var g = StartClassic(46))
+			{
+				Assert.Null(Game.Find("ToBeContinued(Clone)"));
+				ClearStage(g, 46);
+				Assert.Equal(47, PlayerPrefs.GetInt("nextStage"));
+				Assert.NotNull(Game.Find("ToBeContinued(Clone)"));
+				Assert.Equal(2, g.Log.Split('\n').Count(l => l == "[gpgs] achievement YOUR_ACHIEVEMENT_ID_12 progress 100"));
+				Assert.Contains("[flurry] event Clasic_Pisces", g.Log);
+				Assert.Equal(1, PlayerPrefs.GetInt("BlinkFlag"));
+			}
+		}
+
+		[Fact]
+		public void DebugButtonOpensEveryStage()
+		{
+			using (var g = StartClassic(-1, false))
+			{
+				g.Run("click OpenAllStageButton", "wait 2");
+				Assert.Equal(47, PlayerPrefs.GetInt("nextStage"));
+				Assert.Equal(1, PlayerPrefs.GetInt("RotateTutorial"));
+				Assert.True(GameObject.Find("runway47/GoalTargetBox5").collider.enabled);
+				Assert.True(GameObject.Find("runway47/CubeWireMergeB").renderer.enabled);
+				Assert.NotNull(Game.Find("ToBeContinued(Clone)"));
+			}
+		}
+
+		[Fact]
+		public void C2_ReplayingALevelsLastStageReportsItsAchievementAgain()
+		{
+			using (var g = StartClassic(10))
+			{
+				g.Run("swipe 360 300 360 900", "wait 1");
+				ClearStage(g, 7);
+				Assert.Contains("[gpgs] achievement YOUR_ACHIEVEMENT_ID_02 progress 100", g.Log);
+				Assert.DoesNotContain("[flurry] event Clasic_", g.Log);
+				Assert.Equal(10, PlayerPrefs.GetInt("nextStage"));
+			}
+		}
+
+		[Fact]
+		public void C5_ButtonsFadeInTheTapSparklesAndTheFingerHides()
+		{
+			using (var g = new Game())
+			{
+				g.Run("click ClassicButton", "wait 1", "wait 0.5");
+				Assert.InRange(GameObject.Find("ButtonCanvas").GetComponent<CanvasGroup>().alpha, 0.01f, 0.99f);
+				g.Run("wait 2");
+				Assert.Equal(1f, GameObject.Find("ButtonCanvas").GetComponent<CanvasGroup>().alpha);
+				g.Run("tap 100 1100");
+				Assert.NotNull(Game.Find("TapEffect(Clone)"));
+				Assert.True(Game.Find("Tap").activeSelf);
+				g.Run("wait 1");
+				Assert.Null(Game.Find("TapEffect(Clone)"));
+				Assert.Equal(Classic.GameControl.GameStatus.STAT_HOME, Control.Status);
+			}
+		}
+
+		// Starts the stage, sets the goal's pose and the block's (as swipes would have), speeds up to
+		// the first box; true when it is passed, false when it fails (then the map is back).
+		static bool PassesFirstBox(Game g, int stage, Func<Quaternion, Quaternion> block, Vector3? goal = null)
+		{
+			g.Run(TapRunway(stage), "wait 2.5");
+			Assert.Equal(stage, Camera.main.GetComponent<Classic.MapControl>().GetStage());
+			if (goal.HasValue)
+			{
+				Camera.main.GetComponent<Classic.CheckClear>().ClearRotation[0] = goal.Value;
+				Goal().transform.eulerAngles = goal.Value;
+			}
+			Block().transform.rotation = block(Goal().transform.rotation);
+			g.Run(SpeedUp);
+			RunUntil(g, () => Goal() == null || Goal().transform.parent.name == "GoalTargetBox2");
+			bool passed = Goal() != null;
+			if (passed) g.Run(StopButton, BackButton);
+			RunUntil(g, () => Gui.mapFlag);
+			return passed;
+		}
+
+		[Fact]
+		public void PoseMatchesWithinClearEaseAndByTheSimpleBlocksSymmetries()
+		{
+			using (var g = StartClassic(4))
+			{
+				// Object00 looks the same turned a quarter about its own Y axis; Object04 does not.
+				Assert.True(PassesFirstBox(g, 0, q => q * Quaternion.Euler(0, 90, 0)));
+				Assert.False(PassesFirstBox(g, 4, q => q * Quaternion.Euler(0, 90, 0)));
+				Assert.True(PassesFirstBox(g, 4, q => q * Quaternion.Euler(8, 0, 0)));
+				Assert.False(PassesFirstBox(g, 4, q => q * Quaternion.Euler(12, 0, 0)));
+				// In the runway's frame (a half turn on stage 3) a block 3 degrees off (0,180,0) is not in
+				// the pose of a (0,0,180) goal; on stage 2 (a quarter turn) (0,90,270) is not (0,90,0).
+				Assert.False(PassesFirstBox(g, 2, q => Quaternion.Euler(0, 0, 3), new Vector3(0, 180, 180)));
+				Assert.False(PassesFirstBox(g, 1, q => Quaternion.Euler(0, 180, 270), new Vector3(0, 180, 0)));
+			}
+		}
+
+		[Fact]
+		public void ReplaysKeepTheBestTimeRecountTheTotalAndOpenNothing()
+		{
+			using (var g = StartClassic(2, true, "timeScoreInStage0", "64.0", "timeScoreInStage1", "1.0", "totalTimeScore", "999.0"))
+			{
+				ClearStage(g, 0);
+				Assert.Equal(64f, PlayerPrefs.GetFloat("timeScoreInStage0"));
+				Assert.Equal(999f, PlayerPrefs.GetFloat("totalTimeScore"));
+				int coins = PlayerPrefs.GetInt("EndlessCoin");
+				Assert.Equal(100 + PlayerPrefs.GetInt("scoreInStage0"), coins);
+				ClearStage(g, 1);
+				float time = PlayerPrefs.GetFloat("timeScoreInStage1");
+				Assert.True(time > 1);
+				Assert.Equal(64f + time, PlayerPrefs.GetFloat("totalTimeScore"), 3);
+				Assert.Equal(coins + PlayerPrefs.GetInt("scoreInStage1"), PlayerPrefs.GetInt("EndlessCoin"));
+				Assert.Equal(2, PlayerPrefs.GetInt("nextStage"));
+				Assert.DoesNotContain("stageAppear", g.Log);
+			}
+		}
+
+		[Fact]
+		public void BackgroundPausesOnlyDuringAStageAndPausedSwipesDoNothing()
+		{
+			using (var g = StartClassic(0))
+			{
+				g.Run("pause on", "pause off");
+				Assert.Equal(1f, Time.timeScale);
+				g.Run(TapRunway(0), "wait 2.5", "pause on");
+				Assert.True(FadeManager.Instance.Paused);
+				g.Run("pause off");
+				Assert.Equal(0f, Time.timeScale);
+				Assert.True(Gui.Pose());
+				g.Run(Right);
+				Assert.Equal(Vector3.zero, Block().transform.eulerAngles);
+				g.Run(PlayButton, Right);
+				Assert.Equal(new Vector3(0, 270, 0), Block().transform.eulerAngles);
+			}
+		}
+
+		[Fact]
+		public void ConstellationButtonWaitsForFourStages()
+		{
+			using (var g = StartClassic(3))
+			{
+				g.Run(StopButton, "wait 2");
+				Assert.Equal(new Vector3(30, 50, 0), Camera.main.transform.eulerAngles);
+				Assert.False(Gui.picturesFlag);
+				Assert.DoesNotContain("[sound] play tap", g.Log);
+			}
+		}
 	}
 }
