@@ -102,7 +102,8 @@ namespace Host
 		static GameObject FindAny(string name)
 		{
 			return Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name)
-				?? Engine.Objects.FirstOrDefault(g => g.name == name);
+				?? Engine.Objects.FirstOrDefault(g => g.name == name)
+				?? (name.Contains("/") ? GameObject.Find(name) : null);
 		}
 
 		static bool CanvasShown(Transform t)
