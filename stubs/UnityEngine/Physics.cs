@@ -1,8 +1,7 @@
 // Stand-in for the Unity engine's physics: box and sphere colliders with world bounds from their
-// transforms, Physics.Raycast against the enabled ones (not on the Ignore Raycast layer), and
-// OnTriggerEnter / OnCollisionEnter sent once when a collider with a Rigidbody starts to overlap
-// another. A Rigidbody only drifts by its velocity (and gravity when it uses it); there are no other
-// dynamics.
+// transforms, Physics.Raycast against the enabled ones, and OnTriggerEnter / OnCollisionEnter sent
+// once when a collider with a Rigidbody starts to overlap another. A Rigidbody only drifts by its
+// velocity (and gravity when it uses it); there are no other dynamics.
 using System;
 using System.Collections.Generic;
 
