@@ -50,7 +50,7 @@ namespace Tests
 			Assert.True(done(), "timed out");
 		}
 
-		static Vector3 Z(string name) { return Game.Find(name).transform.position; }
+		static Vector3 Position(string name) { return Game.Find(name).transform.position; }
 
 		// Turns the block to the goal's pose with swipes, as a player would: a right and a down swipe
 		// show which turn each gives on this runway, then the shortest run of swipes follows.
@@ -111,7 +111,7 @@ namespace Tests
 				Assert.Contains("TotalScore: 1234", show);
 				Assert.Contains("CoinText: 000042", show);
 				Assert.Contains("camera at (-460.0, 920.0, -500.0) angles (30.0, 50.0, 0.0)", show);
-				Assert.Equal(new Vector3(0, 450, -150), Z("Flame"));
+				Assert.Equal(new Vector3(0, 450, -150), Position("Flame"));
 				Assert.Equal(47, Enumerable.Range(1, 47).Count(i => GameObject.Find("runway" + i) != null));
 				Assert.True(GameObject.Find("runway6/GoalTargetBox1").collider.enabled);
 				Assert.True(GameObject.Find("runway6/CubeWireMergeA").renderer.enabled);
@@ -167,12 +167,12 @@ namespace Tests
 				Assert.Equal(1220f, Camera.main.transform.position.y);
 				g.Run("swipe 360 300 360 900", "wait 1");
 				Assert.Equal(920f, Camera.main.transform.position.y, 3);
-				Assert.Equal(450f, Z("Flame").y, 3);
+				Assert.Equal(450f, Position("Flame").y, 3);
 				g.Run("swipe 360 300 360 900", "wait 1", "swipe 360 300 360 900", "wait 1");
 				Assert.Equal(620f, Camera.main.transform.position.y, 3);
 				g.Run("swipe 360 900 360 300", "wait 1", "swipe 360 900 360 300", "wait 1", "swipe 360 900 360 300", "wait 1");
 				Assert.Equal(1220f, Camera.main.transform.position.y, 3);
-				Assert.Equal(750f, Z("Flame").y, 3);
+				Assert.Equal(750f, Position("Flame").y, 3);
 				Assert.Equal(4, g.Log.Split('\n').Count(l => l == "[sound] play rotate volume 1"));
 			}
 		}
@@ -335,7 +335,7 @@ namespace Tests
 				Assert.Contains("[gpgs] achievement YOUR_ACHIEVEMENT_ID_01 progress 100", g.Log);
 				Assert.Contains("[flurry] event Clasic_Aries", g.Log);
 				Assert.Equal(920f, Camera.main.transform.position.y, 3);
-				Assert.Equal(450f, Z("Flame").y, 3);
+				Assert.Equal(450f, Position("Flame").y, 3);
 				Assert.Equal(1, PlayerPrefs.GetInt("BlinkFlag"));
 				Assert.Equal("wallLighting", GameObject.Find("runway5/Wall1/Leftwall").renderer.sharedMaterial.name);
 				Assert.True(GameObject.Find("runway4/Wall" + score + "/Leftwall").renderer.enabled);
