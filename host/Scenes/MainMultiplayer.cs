@@ -246,8 +246,8 @@ namespace Host
 				new[] { 25, 26 }, new[] { 28, 31 }, new[] { 33, 36 }, new[] { 38, 46 } };
 			foreach (int[] range in levels)
 				for (int id = range[0]; id <= range[1]; id++) ids.Add(id);
-			foreach (int id in ids) Block(id == 0 ? "Object00" : "Object" + id, 1 + id % 4);
-			Block("Object0", 1);
+			foreach (int id in ids) MultiplayerBlock(id == 0 ? "Object00" : "Object" + id, 1 + id % 4);
+			MultiplayerBlock("Object0", 1);
 
 			Prefab("Prefabs/Effects/kirakira_002_locus/kirakira_002_locus", () => Make("kirakira_002_locus"));
 			Prefab("Prefabs/Map/runwayEndress", () => Make("runwayEndress"));
@@ -275,7 +275,7 @@ namespace Host
 		}
 
 		/// <summary>A block: cubes in an L, and the view that sends its state with CubeSyncView.</summary>
-		static void Block(string name, int cubes)
+		static void MultiplayerBlock(string name, int cubes)
 		{
 			Vector3[] at = { Vector3.zero, new Vector3(1, 0, 0), new Vector3(1, 1, 0), new Vector3(1, 1, 1) };
 			Prefab("Prefabs/GoalTargetsMulti/" + name, () => {

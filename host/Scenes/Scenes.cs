@@ -22,6 +22,7 @@ namespace Host
 			Engine.Scenes["MainMultiplayer"] = MainMultiplayer;
 			Player.RemoteHandler = Remote.Handle;
 			Engine.Scenes["MainEndress"] = MainEndress;
+			Engine.Scenes["MainClassic"] = MainClassic;
 		}
 
 		public static GameObject Make(string name, Transform parent = null, string tag = null)
