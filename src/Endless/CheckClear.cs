@@ -164,7 +164,7 @@ namespace Endless {
                         new Vector3(0, 270, 0),
                         new Vector3(0, 270, 90),
                         new Vector3(180, 90, 180),
-                        new Vector3(0, 90, 270),
+                        new Vector3(180, 90, 270),
                         new Vector3(180, 270, 180),
                         new Vector3(180, 270, 270),
                     },
@@ -269,7 +269,7 @@ namespace Endless {
                     // 上方向の180の倍数以下 × 正面の90の倍数以下(2x2x2キューブを考え、8つのそれぞれの目線から見える正面の面分の位置)
                     new List<Vector3>() {
                         new Vector3(0, 0, 180),
-                        new Vector3(0, 180, 370),
+                        new Vector3(0, 180, 270),
                         new Vector3(0, 270, 180),
                         new Vector3(0, 270, 270),
                         new Vector3(90, 0, 90),

@@ -154,7 +154,7 @@ public class CheckClear : MonoBehaviour
 				new Vector3(0, 270, 0),
 				new Vector3(0, 270, 90),
 				new Vector3(180, 90, 180),
-				new Vector3(0, 90, 270),
+				new Vector3(180, 90, 270),
 				new Vector3(180, 270, 180),
 				new Vector3(180, 270, 270)
 			},
@@ -245,7 +245,7 @@ public class CheckClear : MonoBehaviour
 			},
 			new List<Vector3>(){
 				new Vector3(0, 0, 180),
-				new Vector3(0, 180, 370),
+				new Vector3(0, 180, 270),
 				new Vector3(0, 270, 180),
 				new Vector3(0, 270, 270),
 				new Vector3(90, 0, 90),
