@@ -275,25 +275,17 @@ namespace UnityEngine
 			return p.IsInstanceOfType(value) || (p.IsPrimitive && value.GetType().IsPrimitive);
 		}
 
-		/// <summary>Sends a message to every active script, as Unity does for application events.</summary>
-		public static void Broadcast(string name, object value)
-		{
-			foreach (MonoBehaviour mb in s_monos.ToList())
-			{
-				if (mb.m_destroyed || !mb.gameObject.activeInHierarchy || !mb.m_awoken) continue;
-				MethodInfo m = FindMethod(mb.GetType(), name, 1);
-				if (m != null) Invoke(mb, m, new object[] { value }, name);
-			}
-		}
+		/// <summary>Sends a message to every active script, as Unity does for application events and service callbacks.</summary>
+		public static void Broadcast(string name, object value) { Broadcast(name, new[] { value }); }
+		public static void Broadcast(string name) { Broadcast(name, (object[])null); }
 
-		/// <summary>Sends a message without an argument to every active script that has it (service callbacks).</summary>
-		public static void Broadcast(string name)
+		static void Broadcast(string name, object[] args)
 		{
 			foreach (MonoBehaviour mb in s_monos.ToList())
 			{
 				if (mb.m_destroyed || !mb.gameObject.activeInHierarchy || !mb.m_awoken) continue;
-				MethodInfo m = FindMethod(mb.GetType(), name, 0);
-				if (m != null) Invoke(mb, m, null, name);
+				MethodInfo m = FindMethod(mb.GetType(), name, args == null ? 0 : 1);
+				if (m != null) Invoke(mb, m, args, name);
 			}
 		}
 

@@ -134,7 +134,6 @@ namespace UnityEngine
 		const int IgnoreRaycastLayer = 2;
 		static Vector3 s_gravity = new Vector3(0, -9.81f, 0);
 		static HashSet<long> s_contacts = new HashSet<long>();
-		static List<Collider> s_colliders = new List<Collider>();
 
 		public static Vector3 gravity { get { return s_gravity; } set { s_gravity = value; } }
 
@@ -142,7 +141,6 @@ namespace UnityEngine
 		{
 			s_gravity = new Vector3(0, -9.81f, 0);
 			s_contacts = new HashSet<long>();
-			s_colliders = new List<Collider>();
 		}
 
 		static List<Collider> ActiveColliders(List<GameObject> objects)
