@@ -49,8 +49,8 @@ namespace Tests
 			using (var g = new Game())
 			{
 				Object.FindObjectOfType<AdMobManager>().ShowBannerAd();
-				g.Run("click PlusButton", "wait 1");
-				AdMobManager admob = Game.Find("AdMobManager") == null ? new GameObject("AdMobManager").AddComponent<AdMobManager>() : Game.Find("AdMobManager").GetComponent<AdMobManager>();
+				g.Run("click PlusButton", "wait 1.5");
+				AdMobManager admob = GameObject.Find("AdMobManager").GetComponent<AdMobManager>();
 				admob.HideBannerAd();
 				Assert.Contains("banner view null", g.Log);
 				admob.ShowBannerAd();
@@ -93,9 +93,7 @@ namespace Tests
 		{
 			using (var g = new Game())
 			{
-				g.Run("click PlusButton", "wait 1");
-				Engine.LoadScene("Title");
-				g.Run("frames 2", "click ClassicButton", "wait 1");
+				g.Run("click PlusButton", "wait 1.5", "click TitleBackButton", "wait 1", "click ClassicButton", "wait 1");
 				Assert.Single(g.Log.Split('\n'), l => l == "[gpgs] signed in as local player");
 				Assert.Equal("MainClassic", Engine.SceneName);
 				foreach (string name in new[] { "Util", "IDManager", "SoundManager", "FadeManager", "AdmobContainer", "FlurryManager(Clone)" })

@@ -62,6 +62,7 @@ namespace Tests
 				Assert.Contains("[flurry] event Top_Multi_Tap", g.Log);
 				g.Run("wait 1");
 				Assert.Equal("MainMultiplayer", Engine.SceneName);
+				Assert.True(PhotonNetwork.isMessageQueueRunning);
 			}
 		}
 
@@ -137,9 +138,7 @@ namespace Tests
 			using (var g = new Game())
 			{
 				// Signing in happens on the first mode start; back at the Title, Logout shows.
-				g.Run("click PlusButton", "wait 1");
-				Engine.LoadScene("Title");
-				g.Run("frames 1", "click SettingButton");
+				g.Run("click PlusButton", "wait 1.5", "click TitleBackButton", "wait 1", "click SettingButton");
 				Assert.Contains("[Logout]", g.Show());
 				g.Run("click Logout");
 				Assert.Contains("[gpgs] signed out", g.Log);
