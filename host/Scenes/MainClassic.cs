@@ -23,7 +23,7 @@ namespace Host
 			GameObject uiCamera = Camera("UICamera", false, Vector3.zero, Vector3.zero);
 			Make("AdMobManager").AddComponent<AdMobManager>();
 			Material flameMaterial = Material("Flame");
-			Shape("Flame", null, flameMaterial);
+			Model("Flame", null, flameMaterial);
 
 			GameObject buttons = Canvas("ButtonCanvas");
 			buttons.AddComponent<CanvasGroup>();
@@ -33,11 +33,11 @@ namespace Host
 			Text("CoinText", buttons.transform);
 			Text total = Text("TotalScore", buttons.transform);
 
-			GameObject blink = Shape("BlinkEffect", null, Material("BlinkEffect"));
+			GameObject blink = Model("BlinkEffect", null, Material("BlinkEffect"));
 			blink.AddComponent<Classic.BlinkEffect>();
 
 			Classic.GameControl game = main.AddComponent<Classic.GameControl>();
-			game.glassPrefab = Prefab(null, () => Shape("Glass", null, Material("Glass")));
+			game.glassPrefab = Prefab(null, () => Model("Glass", null, Material("Glass")));
 			game.blinkEffect = blink;
 			game.m_totalScoreGO = total.gameObject;
 			game.upperButtons = new[] { Button("OpenAllStageButton", buttons.transform, game.OpenAllStageForDebug) };
@@ -69,24 +69,24 @@ namespace Host
 			GameObject[] stars = new GameObject[5];
 			for (int i = 0; i < stars.Length; i++)
 			{
-				stars[i] = Shape("Score" + (i + 1), gauge, scoreMaterial);
+				stars[i] = Model("Score" + (i + 1), gauge, scoreMaterial);
 				stars[i].transform.localPosition = new Vector3(i - 2, 0, 0);
 			}
 			Classic.ScoreControl score = main.AddComponent<Classic.ScoreControl>();
 			score.Scores = stars;
 			score.ScoreTimes = new[] { 15f, 25f, 35f, 45f, 65f };
 			score.ScoreMaterial = scoreMaterial;
-			score.Bar = Shape("Bar", gauge, scoreMaterial);
+			score.Bar = Model("Bar", gauge, scoreMaterial);
 			score.Bar.transform.localPosition = new Vector3(2.6f, 0, 0);
-			score.HiScoreBar = Shape("HiScoreBar", gauge, scoreMaterial);
+			score.HiScoreBar = Model("HiScoreBar", gauge, scoreMaterial);
 			score.HiScoreBar.transform.localPosition = new Vector3(-2.6f, 0, 0);
 
 			main.AddComponent<Classic.CoinControl>();
 
 			Classic.StageClearEffect clear = main.AddComponent<Classic.StageClearEffect>();
-			clear.effectPrefab = Prefab(null, () => Shape("StageClearEffect", null, Material("StageClearEffect")));
-			clear.scoreEffectPrefab = Prefab(null, () => Shape("ScoreEffect", null, Material("ScoreEffect")));
-			clear.shootingStarPrefab = Prefab(null, () => Shape("ShootingStar", null, Material("ShootingStar")));
+			clear.effectPrefab = Prefab(null, () => Model("StageClearEffect", null, Material("StageClearEffect")));
+			clear.scoreEffectPrefab = Prefab(null, () => Model("ScoreEffect", null, Material("ScoreEffect")));
+			clear.shootingStarPrefab = Prefab(null, () => Model("ShootingStar", null, Material("ShootingStar")));
 			clear.scores = stars;
 			clear.wallLighting = Material("wallLighting");
 			clear.wallDefault = Material("wallDefault");
@@ -95,20 +95,20 @@ namespace Host
 			clear.flameMaterial = flameMaterial;
 			clear.flame = GameObject.Find("Flame");
 			clear.ToBeContinued = Prefab(null, () => {
-				GameObject end = Shape("ToBeContinued", null, Material("ToBeContinued"));
+				GameObject end = Model("ToBeContinued", null, Material("ToBeContinued"));
 				end.transform.position = new Vector3(150, 3450, 0);
 				return end;
 			});
 
 			TutorialFinger finger = main.AddComponent<TutorialFinger>();
-			finger.Tap = Shape("Tap", main.transform, Material("Finger"));
+			finger.Tap = Model("Tap", main.transform, Material("Finger"));
 			finger.Tap.AddComponent<Animation>();
-			finger.Flick = Shape("Flick", main.transform, Material("Finger"));
+			finger.Flick = Model("Flick", main.transform, Material("Finger"));
 			finger.Flick.AddComponent<Animation>();
-			finger.GoalTarget = Shape("GoalTarget", null, Material("Frame"));
+			finger.GoalTarget = Model("GoalTarget", null, Material("Frame"));
 			finger.GoalTarget.AddComponent<Animation>();
 			finger.GoalTarget.SetActive(false);
-			finger.Target = Shape("Target", null, Material("Frame"));
+			finger.Target = Model("Target", null, Material("Frame"));
 			finger.Target.AddComponent<Animation>();
 			finger.Target.SetActive(false);
 
@@ -132,7 +132,7 @@ namespace Host
 			Prefab("Prefabs/Map/runway", () => {
 				GameObject runway = Make("runway");
 				foreach (string name in new[] { "CubeWireMergeA", "CubeWireMergeB" })
-					Shape(name, runway.transform, Material(name)).renderer.enabled = false;
+					Model(name, runway.transform, Material(name)).renderer.enabled = false;
 				return runway;
 			});
 			Prefab("Prefabs/Map/Wall", () => {
@@ -151,15 +151,15 @@ namespace Host
 				trigger.isTrigger = true;
 				trigger.enabled = false;
 				BreakTarget target = box.AddComponent<BreakTarget>();
-				target.m_breakEffectPrefab = Shape("BreakEffect", null, Material("BreakEffect"));
-				target.m_failEffectPrefab = Shape("FailEffect", null, Material("FailEffect"));
+				target.m_breakEffectPrefab = Model("BreakEffect", null, Material("BreakEffect"));
+				target.m_failEffectPrefab = Model("FailEffect", null, Material("FailEffect"));
 				return box;
 			});
 		}
 
 		static void WallSide(string name, Transform wall, Vector3 position, Vector3 size, Material material)
 		{
-			GameObject side = Shape(name, wall, material);
+			GameObject side = Model(name, wall, material);
 			side.transform.localPosition = position;
 			side.transform.localScale = size;
 			side.AddComponent<BoxCollider>().enabled = false;
@@ -173,18 +173,9 @@ namespace Host
 				GameObject block = Make(name);
 				Vector3[] cubes = { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 1, 0), new Vector3(0, 0, 1), new Vector3(-1, 0, 0), new Vector3(0, 2, 0) };
 				for (int i = 0; i < 2 + stage % 5; i++)
-					Shape("Cube", block.transform, Material(name)).transform.localPosition = cubes[i];
+					Model("Cube", block.transform, Material(name)).transform.localPosition = cubes[i];
 				return block;
 			});
-		}
-
-		/// <summary>A blank model that a ray or a trigger must not hit: a renderer without a collider.</summary>
-		static GameObject Shape(string name, Transform parent, Material material)
-		{
-			GameObject go = Make(name, parent);
-			go.AddComponent<MeshFilter>().mesh = new Mesh();
-			go.AddComponent<MeshRenderer>().sharedMaterial = material;
-			return go;
 		}
 
 		static Texture Texture(string name)

@@ -48,8 +48,8 @@ namespace Host
 					Image star = Image("Star" + s, back.transform);
 					star.gameObject.AddComponent<StarEffect>();
 				}
-				EndlessModel("BackImage", back.transform);
-				EndlessModel("BackStarImage", back.transform);
+				Model("BackImage", back.transform);
+				Model("BackStarImage", back.transform);
 				GameObject single = Make("SingleStar", back.transform, "SingleStarRotate");
 				single.AddComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
 				single.AddComponent<SpriteFade>();
@@ -58,7 +58,7 @@ namespace Host
 				back.SetActive(false);
 			}
 
-			GameObject glass = Prefab(null, () => EndlessModel("Glass"));
+			GameObject glass = Prefab(null, () => Model("Glass"));
 			GameObject tail = EndlessEffect("EF_FeverTail", -1, EndlessSpark("TailSpark"), true);
 
 			cam.AddComponent<MapControl>().m_feverTailEffectPrefab = tail;
@@ -217,7 +217,7 @@ namespace Host
 				EndlessItem<MeteorControl>("ItemMeteor", gameFrontCanvas.transform).gameObject };
 			items.m_itemEffectGO[2].GetComponent<TimeStopControl>().m_stopTime = 5f;
 			BlockDecreaseControl decrease = items.m_itemEffectGO[3].GetComponent<BlockDecreaseControl>();
-			decrease.m_shootingEffect = Prefab(null, () => EndlessModel("ShootingBall"));
+			decrease.m_shootingEffect = Prefab(null, () => Model("ShootingBall"));
 			decrease.m_oneShotEffect = EndlessEffect("EF_OneShot", 6, spark);
 			decrease.shootingNum = 3;
 			decrease.shootingPos = new[] { new Vector3(-6, 4, -4), new Vector3(0, 6, -4), new Vector3(6, 4, -4) };
@@ -253,7 +253,7 @@ namespace Host
 		{
 			Prefab("Prefabs/Map/runwayEndress", () => {
 				GameObject runway = Make("runwayEndress");
-				EndlessModel("Floor", runway.transform).transform.localPosition = new Vector3(0, -20, 0);
+				Model("Floor", runway.transform).transform.localPosition = new Vector3(0, -20, 0);
 				return runway;
 			});
 			Prefab("Prefabs/Map/Wall", () => {
@@ -294,7 +294,7 @@ namespace Host
 		{
 			GameObject block = Make(name);
 			for (int i = 0; i < cubes; i++)
-				EndlessModel("Cube", block.transform).transform.localPosition = i == cubes - 1 && i > 0 ? new Vector3(0, 1, 0) : new Vector3(i, 0, 0);
+				Model("Cube", block.transform).transform.localPosition = i == cubes - 1 && i > 0 ? new Vector3(0, 1, 0) : new Vector3(i, 0, 0);
 			return block;
 		}
 
@@ -304,15 +304,6 @@ namespace Host
 			t.localPosition = position;
 			t.localScale = scale;
 			t.GetComponent<BoxCollider>().enabled = false;
-		}
-
-		/// <summary>A model without a collider: a mesh and a renderer with a plain material.</summary>
-		static GameObject EndlessModel(string name, Transform parent = null)
-		{
-			GameObject go = Make(name, parent);
-			go.AddComponent<MeshFilter>().mesh = new Mesh();
-			go.AddComponent<MeshRenderer>().sharedMaterial = Material(name);
-			return go;
 		}
 
 		static Transform EndlessGroup(string name, Transform parent, string tag)
@@ -336,7 +327,7 @@ namespace Host
 		static GameObject EndlessSpark(string name, bool uvSheet = false)
 		{
 			return Prefab(null, () => {
-				GameObject spark = EndlessModel(name);
+				GameObject spark = Model(name);
 				ES_EffectUtility fx = spark.AddComponent<ES_EffectUtility>();
 				fx.hasMat = true;
 				fx.useAlphaWink = true;

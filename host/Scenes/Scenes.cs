@@ -74,10 +74,17 @@ namespace Host
 		/// <summary>A blank placeholder for a model: a box collider and a renderer with a plain material.</summary>
 		public static GameObject Art(string name, Transform parent = null)
 		{
-			GameObject go = Make(name, parent);
+			GameObject go = Model(name, parent);
 			go.AddComponent<BoxCollider>();
+			return go;
+		}
+
+		/// <summary>A blank model that a ray or a trigger must not hit: a mesh and a renderer, no collider.</summary>
+		public static GameObject Model(string name, Transform parent = null, Material material = null)
+		{
+			GameObject go = Make(name, parent);
 			go.AddComponent<MeshFilter>().mesh = new Mesh();
-			go.AddComponent<MeshRenderer>().sharedMaterial = Material(name);
+			go.AddComponent<MeshRenderer>().sharedMaterial = material ?? Material(name);
 			return go;
 		}
 
