@@ -120,8 +120,9 @@ namespace Tests
 				Assert.Equal(new Vector3(0, 270, 0), Block().transform.eulerAngles, new Near(0.01f));
 				g.Run("swipe 300 500 400 500");
 				Assert.Equal(new Vector3(0, 270, 0), Block().transform.eulerAngles, new Near(0.01f));
+				Quaternion before = Block().transform.rotation;
 				g.Run("swipe 300 700 300 300");
-				Assert.True(Quaternion.Angle(Quaternion.Euler(270, 270, 90), Block().transform.rotation) < 0.01f);
+				Assert.True(Quaternion.Angle(Quaternion.AngleAxis(-90, Vector3.right) * before, Block().transform.rotation) < 0.01f);
 				Assert.Equal(2, g.Log.Split('\n').Count(l => l == "[sound] play rotate volume 1"));
 				g.Run("tap 360 400");
 				Assert.Contains("[sound] play speedUp volume 1", g.Log);

@@ -120,9 +120,13 @@ namespace Tests
 		{
 			using (var g = Lobby())
 			{
-				g.Run("remote join B", "wait 3");
+				g.Run("remote join B", "remote join C", "wait 3");
 				Assert.Contains("B joined as player 2, colour 1", g.Log);
-				Assert.Equal(2, NetworkController.Instance.NetPlayersNum);
+				Assert.Equal(3, NetworkController.Instance.NetPlayersNum);
+				Assert.Equal(1f, Alpha("CubeYellow"));
+				Assert.Equal(1f, Alpha("CubeRed"));
+				g.Run("remote leave C", "wait 3.5");
+				Assert.Equal(0f, Alpha("CubeRed"));
 				Assert.Equal(1f, Alpha("CubeYellow"));
 				g.Run("remote leave B", "wait 3");
 				Assert.Equal(1, NetworkController.Instance.NetPlayersNum);

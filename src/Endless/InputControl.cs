@@ -195,7 +195,7 @@ namespace Endless
                                                 // 普通（横に回す）
                                                 if (Mathf.Abs(camRotX) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(0, rotateRatio * 90, 0));
+                                                    rotateTarget.transform.Rotate(new Vector3(0, rotateRatio * 90, 0), Space.World);
                                                     iTween.RotateBy(rotateTarget,
                                                     iTween.Hash("y", Mathf.Sign(flickStartPosition.x - position.x) * newRotationRange,
                                                         "space", space,
@@ -206,7 +206,7 @@ namespace Endless
                                                 // 天井に乗っている時（縦に回す）
                                                 else if (Mathf.Abs(camRotY - 270) < minDiff  && Mathf.Abs(camRotY - 90) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(-rotateRatio * 90, 0, 0));
+                                                    rotateTarget.transform.Rotate(new Vector3(-rotateRatio * 90, 0, 0), Space.World);
                                                     iTween.RotateBy(rotateTarget,
                                                     iTween.Hash("x", -Mathf.Sign(flickStartPosition.x - position.x) * newRotationRange,
                                                         "space", space,
@@ -217,7 +217,7 @@ namespace Endless
                                                 // 横の壁に張り付いている時（縦に回す）
                                                 else if (Mathf.Abs(camRotY - 270) < minDiff && Mathf.Abs(camRotY - 0f) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(0, 0, -rotateRatio * 90));
+                                                    rotateTarget.transform.Rotate(new Vector3(0, 0, -rotateRatio * 90), Space.World);
                                                     iTween.RotateBy(rotateTarget,
                                                     iTween.Hash("z", -Mathf.Sign(flickStartPosition.x - position.x) * newRotationRange,
                                                         "space", space,
@@ -239,7 +239,7 @@ namespace Endless
                                                 // 普通（縦に回す）
                                                 if (Mathf.Abs(camRotY) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(-rotateRatioY * 90, 0, 0));
+                                                    rotateTarget.transform.Rotate(new Vector3(-rotateRatioY * 90, 0, 0), Space.World);
                                                     iTween.RotateBy(rotateTarget,
                                                     iTween.Hash("x", -Mathf.Sign(flickStartPosition.y - position.y) * newRotationRange,
                                                         "space", space,
@@ -250,7 +250,7 @@ namespace Endless
                                                 // 横の壁に乗っている時（横に回す）
                                                 else if (Mathf.Abs(camRotY - 90) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(0, 0, rotateRatioY * 90));
+                                                    rotateTarget.transform.Rotate(new Vector3(0, 0, rotateRatioY * 90), Space.World);
                                                     iTween.RotateBy(rotateTarget,
                                                     iTween.Hash("z", Mathf.Sign(flickStartPosition.y - position.y) * newRotationRange,
                                                         "space", space,
@@ -261,7 +261,7 @@ namespace Endless
                                                 // 天井に乗っている時（横に回す）
                                                 else if (Mathf.Abs(camRotY - 180) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(rotateRatioY * 90, 0, 0));
+                                                    rotateTarget.transform.Rotate(new Vector3(rotateRatioY * 90, 0, 0), Space.World);
                                                     iTween.RotateBy(rotateTarget,
                                                     iTween.Hash("x", Mathf.Sign(flickStartPosition.y - position.y) * newRotationRange,
                                                         "space", space,
@@ -272,7 +272,7 @@ namespace Endless
                                                 // 横の壁に乗っている時（横に回す）
                                                 else if (Mathf.Abs(camRotY - 270) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(0, 0, -rotateRatioY * 90));
+                                                    rotateTarget.transform.Rotate(new Vector3(0, 0, -rotateRatioY * 90), Space.World);
                                                     iTween.RotateBy(rotateTarget,
                                                     iTween.Hash("z", -Mathf.Sign(flickStartPosition.y - position.y) * newRotationRange,
                                                         "space", space,
@@ -318,17 +318,17 @@ namespace Endless
                                                 // 普通（横に回す）
                                                 if (Mathf.Abs(camRotY) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(0, rotateRatioX * 90, 0));
+                                                    rotateTarget.transform.Rotate(new Vector3(0, rotateRatioX * 90, 0), Space.World);
                                                 }
                                                 // 天井に乗っている時（縦に回す）
                                                 else if (Mathf.Abs(camRotY - 270) < minDiff && Mathf.Abs(camRotY - 90) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(-rotateRatioX * 90, 0, 0));
+                                                    rotateTarget.transform.Rotate(new Vector3(-rotateRatioX * 90, 0, 0), Space.World);
                                                 }
                                                 // 横の壁に張り付いている時（縦に回す）
                                                 else if (Mathf.Abs(camRotY - 270) < minDiff && Mathf.Abs(camRotY) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(0, 0, -rotateRatioX * 90));
+                                                    rotateTarget.transform.Rotate(new Vector3(0, 0, -rotateRatioX * 90), Space.World);
                                                 }
                                             }
                                             else
@@ -338,22 +338,22 @@ namespace Endless
                                                 // 普通（縦に回す）
                                                 if (Mathf.Abs(camRotY) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(-rotateRatioY * 90, 0, 0));
+                                                    rotateTarget.transform.Rotate(new Vector3(-rotateRatioY * 90, 0, 0), Space.World);
                                                 }
                                                 // 横の壁に乗っている時（横に回す）
                                                 else if (Mathf.Abs(camRotY - 90) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(0, 0, rotateRatioY * 90));
+                                                    rotateTarget.transform.Rotate(new Vector3(0, 0, rotateRatioY * 90), Space.World);
                                                 }
                                                 // 天井に乗っている時（横に回す）
                                                 else if (Mathf.Abs(camRotY - 180) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(rotateRatioY * 90, 0, 0));
+                                                    rotateTarget.transform.Rotate(new Vector3(rotateRatioY * 90, 0, 0), Space.World);
                                                 }
                                                 // 横の壁に乗っている時（横に回す）
                                                 else if (Mathf.Abs(camRotY - 270) < minDiff)
                                                 {
-                                                    rotateTarget.transform.Rotate(new Vector3(0, 0, -rotateRatioY * 90));
+                                                    rotateTarget.transform.Rotate(new Vector3(0, 0, -rotateRatioY * 90), Space.World);
                                                 }
                                             }
                                         }

@@ -384,26 +384,26 @@ namespace Multiplayer
 			}
 			else if (playerList.Length == 2) 
 			{
-				GameObject CubeYellow = GameObject.Find ("CubeYellow");
-				if (CubeYellow) 
+				GameObject CubeRed = GameObject.Find ("CubeRed");
+				if (CubeRed) 
 				{
-					iTween.FadeTo (CubeYellow, iTween.Hash ("alpha", 0, "time", 3f));
+					iTween.FadeTo (CubeRed, iTween.Hash ("alpha", 0, "time", 3f));
 				}
 			}
 			else if (playerList.Length == 3) 
 			{
-				GameObject CubeYellow = GameObject.Find ("CubeYellow");
-				if (CubeYellow) 
+				GameObject CubeBlue = GameObject.Find ("CubeBlue");
+				if (CubeBlue) 
 				{
-					iTween.FadeTo (CubeYellow, iTween.Hash ("alpha", 0, "time", 3f));
+					iTween.FadeTo (CubeBlue, iTween.Hash ("alpha", 0, "time", 3f));
 				}
 			}
 			else if (playerList.Length == 4) 
 			{
-				GameObject CubeYellow = GameObject.Find ("CubeYellow");
-				if (CubeYellow) 
+				GameObject CubeGreen = GameObject.Find ("CubeGreen");
+				if (CubeGreen) 
 				{
-					iTween.FadeTo (CubeYellow, iTween.Hash ("alpha", 0, "time", 3f));
+					iTween.FadeTo (CubeGreen, iTween.Hash ("alpha", 0, "time", 3f));
 				}
 			}
 		}
