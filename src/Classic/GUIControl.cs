@@ -40,8 +40,8 @@ namespace Classic
 		public string debugString = "debug";
 		bool gameStartFlag = true;
 
-		int    w = Screen.width;
-		int    h = Screen.height;
+		int    w;
+		int    h;
 		Vector2 cubeCenter = new Vector2(0.5f, 0.4f);
 		float     cubeLenght = 0.15f;
 		float     constellationLength = 0.09f;
@@ -76,10 +76,16 @@ namespace Classic
 			{
 				focusOut = true;
 			}
+			else
+			{
+				focusOut = false;
+			}
 		}
 			
 		void OnGUI()
 		{
+			w = Screen.width;
+			h = Screen.height;
 			GUI.skin = skin;
 			m_gameControl.StopBlink ();
 			if (gameStartFlag)

@@ -116,7 +116,7 @@ namespace Classic
 
         public IEnumerator KeepScore(){
             StartCoroutine("Show");
-            while(Bar.transform.position.x > -barStartX) {
+            while(Bar.transform.position.x > -barStartX*Bar.transform.parent.localScale.x) {
                 float time = Time.time - startTime;
 
                 // ScoreBarの更新
