@@ -57,7 +57,7 @@ public class MultiManager
         }
         TextAsset item = Resources.Load(fileName) as TextAsset;    //オブジェクトアイテムのマスター読み込み
         string itemMaster = item.text;
-        string[] lines = itemMaster.Split(System.Environment.NewLine.ToCharArray());
+        string[] lines = itemMaster.Replace("\r\n", "\n").Split('\n');
 
         foreach (string line in lines)
         {

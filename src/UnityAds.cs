@@ -1,6 +1,6 @@
 /*
  * Initialises Unity Ads with the configured ID, outside test mode. It then checks every frame and
- * shows an ad whenever one is ready.
+ * shows one ad as soon as one is ready, then stops checking.
  */
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -16,6 +16,7 @@ public class UnityAds : MonoBehaviour {
 	void Update () {
 		if (Advertisement.isReady()) {
 			Advertisement.Show();
+			enabled = false;
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +24,20 @@ namespace Tests
 				Assert.Equal("Stage Skip", GameManager.Instance.GetItemMaster(1).name);
 				Assert.Equal(100, MultiManager.Instance.GetItemMaster(3).coin);
 				Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => MultiManager.Instance.GetItemMaster(4));
+			}
+		}
+
+		[Fact]
+		public void ItemCatalogueReadsWindowsLineEndsAsPlainOnes()
+		{
+			using (new Game(SystemLanguage.English))
+			{
+				foreach (string path in new[] { "Masters/itemList_ja", "Masters/itemListM_ja" })
+					Engine.Assets[path] = new TextAsset(((TextAsset)Resources.Load(path)).text.Replace("\n", "\r\n"));
+				typeof(GameManager).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+				Assert.Equal("Skips the current target.", GameManager.Instance.GetItemMaster(1).description);
+				Assert.Equal("Breaks the next targets.", GameManager.Instance.GetItemMaster(4).description);
+				Assert.Equal("Skips the current target.", MultiManager.Instance.GetItemMaster(1).description);
 			}
 		}
 
@@ -68,6 +83,8 @@ namespace Tests
 				g.Run("wait 1");
 				Assert.Contains("[unityads] initialised UNITYADS_GAME_ID_PLACEHOLDER", g.Log);
 				Assert.Contains("[unityads] ad shown", g.Log);
+				g.Run("wait 40");
+				Assert.Single(g.Log.Split('\n'), l => l == "[unityads] ad shown");
 				Assert.Contains("[flurry] session started with key FLURRY_API_KEY_PLACEHOLDER", g.Log);
 			}
 		}
