@@ -3,8 +3,8 @@ using UnityEngine;
 [AddComponentMenu("Sunrise/Effect/EF_DifineMeshUV")]
 public class EF_DefineMeshUV : MonoBehaviour {
 	
-	public float tile_U;
-	public float tile_V;
+	public float tile_U = 1;
+	public float tile_V = 1;
 	public float offset_U;
 	public float offset_V;
 

@@ -14,7 +14,7 @@ public class EF_LookAtCameraoffset : MonoBehaviour {
 
     public Quaternion LookAtCam(Vector3 basePos){
         GameObject setCamera = GameObject.FindGameObjectWithTag("MainCamera");
-        Quaternion rotation = Quaternion.FromToRotation(basePos , setCamera.transform.position);
+        Quaternion rotation = Quaternion.LookRotation(setCamera.transform.position - basePos);
         return rotation;
     }
 }

@@ -117,8 +117,7 @@ public class EF_ModelTransform : MonoBehaviour {
 			transform.position += initDirection * moveSpeed * Time.deltaTime;
 			
 			if(useGravity){//重力演算
-				transform.position += new Vector3(0, 1, 0) * gravity * Time.deltaTime;	
-				gravity += gravity * Time.deltaTime;	
+				transform.position += new Vector3(0, -1, 0) * gravity * (Time.time - startTime) * Time.deltaTime;	
 			}
 		}
 		

@@ -160,7 +160,7 @@ public class EffectUnit
 	public Vector3 scaleDump;
 
 	//テクスチャLo
-	public float tile_U, tile_V;
+	public float tile_U = 1, tile_V = 1;
 	/// <summary>
 	/// Copied only when the prefab already carries an EF_DefineMeshUV.
 	/// </summary>
@@ -313,7 +313,7 @@ public class EF_modelEmitter : MonoBehaviour
 							//エフェクトの向きのほうが先に回っちゃうので平行移動の方向で首を回す
 							if (efUnit[efCount].usemoveDirection)
 							{
-								quat *= Quaternion.LookRotation(angVec);
+								quat *= Quaternion.LookRotation(Quaternion.Inverse(transform.rotation) * angVec);
 							}
 
 							//実体化
