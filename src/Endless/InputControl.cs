@@ -204,7 +204,7 @@ namespace Endless
                                                         "delay", delay));
                                                 }
                                                 // 天井に乗っている時（縦に回す）
-                                                else if (Mathf.Abs(camRotY - 270) < minDiff  && Mathf.Abs(camRotY - 90) < minDiff)
+                                                else if (Mathf.Abs(camRotX - 270) < minDiff  && Mathf.Abs(camRotY - 90) < minDiff)
                                                 {
                                                     rotateTarget.transform.Rotate(new Vector3(-rotateRatio * 90, 0, 0), Space.World);
                                                     iTween.RotateBy(rotateTarget,
@@ -215,7 +215,7 @@ namespace Endless
                                                         "delay", delay));
                                                 }
                                                 // 横の壁に張り付いている時（縦に回す）
-                                                else if (Mathf.Abs(camRotY - 270) < minDiff && Mathf.Abs(camRotY - 0f) < minDiff)
+                                                else if (Mathf.Abs(camRotX - 270) < minDiff && Mathf.Abs(camRotY - 0f) < minDiff)
                                                 {
                                                     rotateTarget.transform.Rotate(new Vector3(0, 0, -rotateRatio * 90), Space.World);
                                                     iTween.RotateBy(rotateTarget,
@@ -316,17 +316,17 @@ namespace Endless
                                                 float rotateRatioX = GetRotateAngleRatio(flickStartPosition.x - position.x);
 
                                                 // 普通（横に回す）
-                                                if (Mathf.Abs(camRotY) < minDiff)
+                                                if (Mathf.Abs(camRotX) < minDiff)
                                                 {
                                                     rotateTarget.transform.Rotate(new Vector3(0, rotateRatioX * 90, 0), Space.World);
                                                 }
                                                 // 天井に乗っている時（縦に回す）
-                                                else if (Mathf.Abs(camRotY - 270) < minDiff && Mathf.Abs(camRotY - 90) < minDiff)
+                                                else if (Mathf.Abs(camRotX - 270) < minDiff && Mathf.Abs(camRotY - 90) < minDiff)
                                                 {
                                                     rotateTarget.transform.Rotate(new Vector3(-rotateRatioX * 90, 0, 0), Space.World);
                                                 }
                                                 // 横の壁に張り付いている時（縦に回す）
-                                                else if (Mathf.Abs(camRotY - 270) < minDiff && Mathf.Abs(camRotY) < minDiff)
+                                                else if (Mathf.Abs(camRotX - 270) < minDiff && Mathf.Abs(camRotY) < minDiff)
                                                 {
                                                     rotateTarget.transform.Rotate(new Vector3(0, 0, -rotateRatioX * 90), Space.World);
                                                 }
