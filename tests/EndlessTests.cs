@@ -434,6 +434,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ALifeVideoSkippedOrFailedGivesNoExtraLife()
+		{
+			using (var g = Home())
+			{
+				Game.Find("HomeFrontCanvas").GetComponent<HomeFrontCanvasControl>().OnVideoFinished(false, "V4VCZone1", 0);
+				Assert.True(Game.Find("ItemButton4").activeSelf);
+				Assert.Equal(0, Cam<GameControl>().LIFE_UP);
+				Play(g);
+				Assert.True(In("GameFrontCanvas", "FadeGroup/LifeImage1_1").activeSelf);
+			}
+		}
+
+		[Fact]
 		public void BlocksGrowEveryThreeClearsSpeedStepsEverySixAndAFailSlowsDown()
 		{
 			using (var g = Home())

@@ -182,7 +182,8 @@ namespace Endless
 			ADCAdManager.RemoveOnV4VCResultMethod(OnVideoFinished);
 			SingletonMonoBehaviour<SoundManager>.Instance.Play ("endlessBGM",true);
 
-			AddPoint();
+			if (success)
+				AddPoint();
         }
 
 

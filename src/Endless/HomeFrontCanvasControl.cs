@@ -168,7 +168,8 @@ namespace Endless
             ADCAdManager.RemoveOnV4VCResultMethod(OnVideoFinished);
 			SingletonMonoBehaviour<SoundManager>.Instance.Play ("endlessBGM",true);
 
-			AddLife();
+			if (success)
+				AddLife();
         }
 
 		public void ButtonsMakeUnable(){
