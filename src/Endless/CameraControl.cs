@@ -200,6 +200,10 @@ namespace Endless {
 		}
 
 		public void InitSpeed() {
+			if (m_isSlowDown) {
+				m_isSlowDown = false;
+				iTween.StopByName(this.gameObject, "itweenSlowDownAndBackToNorm");
+			}
 			m_speedUpEffectGO.SetActive(false);
 			m_moveSpeed = m_gameControl.NORMAL_SPEED;
 			m_moveAddSpeed = 0;

@@ -68,6 +68,8 @@ namespace Endless {
 
 			if (m_score > oldBestScore) {
 				PlayerPrefs.SetInt("EndlessBestScore", m_score);
+				m_bestScore = m_score;
+				m_newRecord = true;
 			}
 		}
 	
@@ -80,10 +82,10 @@ namespace Endless {
 			}
 
 			
-			// The running total adds the raw score, not the doubled amount; with the item on,
-			// AddScore(10) raises m_score by 20 but the shown total by 10.
+			// The running total adds what the score gained; with the item on, AddScore(10) raises
+			// both by 20.
 			if (!m_scoreInShot) {
-				m_scoreCount += score;
+				m_scoreCount += m_itemDoubleScore ? score * 2 : score;
 				m_scoreCountText.text = "+" + m_scoreCount.ToString();
 			}
 		}
