@@ -426,7 +426,7 @@ namespace Endless
 				float timeDiff = Time.time - startTime;
 				
 				if(timeDiff < FEVER_ROTATE_TIME) {
-					m_rotateTargetGO.transform.eulerAngles = (rotDiff) * (timeDiff / FEVER_ROTATE_TIME);
+					m_rotateTargetGO.transform.eulerAngles = startRot + (rotDiff) * (timeDiff / FEVER_ROTATE_TIME);
 					yield return null;
 				} else {
 					m_rotateTargetGO.transform.eulerAngles = m_checkClear.GetClearRotation();

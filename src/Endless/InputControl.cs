@@ -500,11 +500,11 @@ namespace Endless
                 if (Input.GetMouseButtonDown(0))
                 {
                     flickStartPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    flickStartTime = Time.time;
+                    flickStartTime = Time.realtimeSinceStartup;
                 }
                 if (Input.GetMouseButtonUp(0))
                 {
-                    if (Time.time - flickStartTime < maxFlickTime)
+                    if (Time.realtimeSinceStartup - flickStartTime < maxFlickTime)
                     {
                         if (-(flickStartPosition.x - Input.mousePosition.x) / Screen.width > 0.2f)
                         {
@@ -540,11 +540,11 @@ namespace Endless
                 if (Input.GetMouseButtonDown(0))
                 {
                     flickStartPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    flickStartTime = Time.time;
+                    flickStartTime = Time.realtimeSinceStartup;
                 }
                 if (Input.GetMouseButtonUp(0))
                 {
-                    if (Time.time - flickStartTime < maxFlickTime)
+                    if (Time.realtimeSinceStartup - flickStartTime < maxFlickTime)
                     {
 
                         if ((flickStartPosition.y - Input.mousePosition.y) / Screen.height > 0.1f)
@@ -581,11 +581,11 @@ namespace Endless
                 if (Input.GetMouseButtonDown(0))
                 {
                     flickStartPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    flickStartTime = Time.time;
+                    flickStartTime = Time.realtimeSinceStartup;
                 }
                 if (Input.GetMouseButtonUp(0))
                 {
-                    if (Time.time - flickStartTime < maxTapTime)
+                    if (Time.realtimeSinceStartup - flickStartTime < maxTapTime)
                     {
                         // ちょっと繊細すぎるから横移動は区別しない
                         if (Mathf.Abs(flickStartPosition.x - Input.mousePosition.x) / Screen.width < 0.03f)
@@ -614,11 +614,11 @@ namespace Endless
                 if (Input.GetMouseButtonDown(0))
                 {
                     flickStartPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    flickStartTime = Time.time;
+                    flickStartTime = Time.realtimeSinceStartup;
                 }
                 if (Input.GetMouseButtonUp(0))
                 {
-                    if (Time.time - flickStartTime < maxTapTime)
+                    if (Time.realtimeSinceStartup - flickStartTime < maxTapTime)
                     {
                         // ちょっと繊細すぎるから横移動は区別しない
                         if (Mathf.Abs(flickStartPosition.x - Input.mousePosition.x) / Screen.width < 0.03f)

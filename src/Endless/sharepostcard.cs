@@ -55,6 +55,7 @@ namespace Endless
 	 
 	        //pngで出力
 	        byte[] pngData = tex.EncodeToPNG();
+	        Destroy(tex);
 	        //pngファイル名、作りたい場所.パス+"でいいと思います。
 			string screenShotPath = Application.persistentDataPath + "/screenShot.png";
 	        // Overwrites any earlier file of that name. The image path shared below points to this
