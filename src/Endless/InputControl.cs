@@ -204,7 +204,7 @@ namespace Endless
                                                         "delay", delay));
                                                 }
                                                 // 天井に乗っている時（縦に回す）
-                                                else if (Mathf.Abs(camRotY - 270) < minDiff  && Mathf.Abs(camRotY - 90) < minDiff)
+                                                else if (Mathf.Abs(camRotX - 270) < minDiff  && Mathf.Abs(camRotY - 90) < minDiff)
                                                 {
                                                     rotateTarget.transform.Rotate(new Vector3(-rotateRatio * 90, 0, 0), Space.World);
                                                     iTween.RotateBy(rotateTarget,
@@ -215,7 +215,7 @@ namespace Endless
                                                         "delay", delay));
                                                 }
                                                 // 横の壁に張り付いている時（縦に回す）
-                                                else if (Mathf.Abs(camRotY - 270) < minDiff && Mathf.Abs(camRotY - 0f) < minDiff)
+                                                else if (Mathf.Abs(camRotX - 270) < minDiff && Mathf.Abs(camRotY - 0f) < minDiff)
                                                 {
                                                     rotateTarget.transform.Rotate(new Vector3(0, 0, -rotateRatio * 90), Space.World);
                                                     iTween.RotateBy(rotateTarget,
@@ -316,17 +316,17 @@ namespace Endless
                                                 float rotateRatioX = GetRotateAngleRatio(flickStartPosition.x - position.x);
 
                                                 // 普通（横に回す）
-                                                if (Mathf.Abs(camRotY) < minDiff)
+                                                if (Mathf.Abs(camRotX) < minDiff)
                                                 {
                                                     rotateTarget.transform.Rotate(new Vector3(0, rotateRatioX * 90, 0), Space.World);
                                                 }
                                                 // 天井に乗っている時（縦に回す）
-                                                else if (Mathf.Abs(camRotY - 270) < minDiff && Mathf.Abs(camRotY - 90) < minDiff)
+                                                else if (Mathf.Abs(camRotX - 270) < minDiff && Mathf.Abs(camRotY - 90) < minDiff)
                                                 {
                                                     rotateTarget.transform.Rotate(new Vector3(-rotateRatioX * 90, 0, 0), Space.World);
                                                 }
                                                 // 横の壁に張り付いている時（縦に回す）
-                                                else if (Mathf.Abs(camRotY - 270) < minDiff && Mathf.Abs(camRotY) < minDiff)
+                                                else if (Mathf.Abs(camRotX - 270) < minDiff && Mathf.Abs(camRotY) < minDiff)
                                                 {
                                                     rotateTarget.transform.Rotate(new Vector3(0, 0, -rotateRatioX * 90), Space.World);
                                                 }
@@ -500,11 +500,11 @@ namespace Endless
                 if (Input.GetMouseButtonDown(0))
                 {
                     flickStartPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    flickStartTime = Time.time;
+                    flickStartTime = Time.realtimeSinceStartup;
                 }
                 if (Input.GetMouseButtonUp(0))
                 {
-                    if (Time.time - flickStartTime < maxFlickTime)
+                    if (Time.realtimeSinceStartup - flickStartTime < maxFlickTime)
                     {
                         if (-(flickStartPosition.x - Input.mousePosition.x) / Screen.width > 0.2f)
                         {
@@ -540,11 +540,11 @@ namespace Endless
                 if (Input.GetMouseButtonDown(0))
                 {
                     flickStartPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    flickStartTime = Time.time;
+                    flickStartTime = Time.realtimeSinceStartup;
                 }
                 if (Input.GetMouseButtonUp(0))
                 {
-                    if (Time.time - flickStartTime < maxFlickTime)
+                    if (Time.realtimeSinceStartup - flickStartTime < maxFlickTime)
                     {
 
                         if ((flickStartPosition.y - Input.mousePosition.y) / Screen.height > 0.1f)
@@ -581,11 +581,11 @@ namespace Endless
                 if (Input.GetMouseButtonDown(0))
                 {
                     flickStartPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    flickStartTime = Time.time;
+                    flickStartTime = Time.realtimeSinceStartup;
                 }
                 if (Input.GetMouseButtonUp(0))
                 {
-                    if (Time.time - flickStartTime < maxTapTime)
+                    if (Time.realtimeSinceStartup - flickStartTime < maxTapTime)
                     {
                         // ちょっと繊細すぎるから横移動は区別しない
                         if (Mathf.Abs(flickStartPosition.x - Input.mousePosition.x) / Screen.width < 0.03f)
@@ -614,11 +614,11 @@ namespace Endless
                 if (Input.GetMouseButtonDown(0))
                 {
                     flickStartPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    flickStartTime = Time.time;
+                    flickStartTime = Time.realtimeSinceStartup;
                 }
                 if (Input.GetMouseButtonUp(0))
                 {
-                    if (Time.time - flickStartTime < maxTapTime)
+                    if (Time.realtimeSinceStartup - flickStartTime < maxTapTime)
                     {
                         // ちょっと繊細すぎるから横移動は区別しない
                         if (Mathf.Abs(flickStartPosition.x - Input.mousePosition.x) / Screen.width < 0.03f)
