@@ -120,14 +120,14 @@ namespace Multiplayer
 													"easeType", InputControl.easeType, 
 													"time", newRotateTime, 
 													"delay", InputControl.delay));
-											} else if (Mathf.Abs (camRotY - 270.0f) < 5.0f && Mathf.Abs (camRotY - 90.0f) < 5.0f) {
+											} else if (Mathf.Abs (camRotX - 270.0f) < 5.0f && Mathf.Abs (camRotY - 90.0f) < 5.0f) {
 												rotateTarget.transform.Rotate (new Vector3 (-rotateRatio * 90.0f, 0, 0), Space.World);
 												iTween.RotateBy (rotateTarget, iTween.Hash ("x", -Mathf.Sign (flickStartPosition.x - position.x) * newRotationRange, 
 													"space", InputControl.space, 
 													"easeType", InputControl.easeType, 
 													"time", newRotateTime, 
 													"delay", InputControl.delay));
-											} else if (Mathf.Abs (camRotY - 270.0f) < 5.0f && Mathf.Abs (camRotY) < 5.0f) {
+											} else if (Mathf.Abs (camRotX - 270.0f) < 5.0f && Mathf.Abs (camRotY) < 5.0f) {
 												rotateTarget.transform.Rotate (new Vector3 (0, 0, -rotateRatio * 90.0f), Space.World);
 												iTween.RotateBy (rotateTarget, iTween.Hash ("z", -Mathf.Sign (flickStartPosition.x - position.x) * newRotationRange, 
 													"space", InputControl.space, 
@@ -193,11 +193,11 @@ namespace Multiplayer
 										flickTapReadyFlag = false;
 									} else if (Mathf.Abs (flickStartPosition.x - position.x) > Mathf.Abs (flickStartPosition.y - position.y)) {
 										float rotateRatioX = GetRotateAngleRatio (flickStartPosition.x - position.x);
-										if (Mathf.Abs (camRotY) < 5.0f) {
+										if (Mathf.Abs (camRotX) < 5.0f) {
 											rotateTarget.transform.Rotate (new Vector3 (0, rotateRatioX * 90.0f, 0), Space.World);
-										} else if (Mathf.Abs (camRotY - 270.0f) < 5.0f && Mathf.Abs (camRotY - 90.0f) < 5.0f) {
+										} else if (Mathf.Abs (camRotX - 270.0f) < 5.0f && Mathf.Abs (camRotY - 90.0f) < 5.0f) {
 											rotateTarget.transform.Rotate (new Vector3 (-rotateRatioX * 90.0f, 0, 0), Space.World);
-										} else if (Mathf.Abs (camRotY - 270.0f) < 5.0f && Mathf.Abs (camRotY) < 5.0f) {
+										} else if (Mathf.Abs (camRotX - 270.0f) < 5.0f && Mathf.Abs (camRotY) < 5.0f) {
 											rotateTarget.transform.Rotate (new Vector3 (0, 0, -rotateRatioX * 90.0f), Space.World);
 										}
 									} else {
