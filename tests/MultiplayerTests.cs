@@ -386,6 +386,14 @@ namespace Tests
 				Assert.Equal(Me, PlayerPrefs.GetString("RankNameKey"));
 				Assert.Contains("PlayerName2: B", g.Show());
 			}
+			// C, the third player, fails: the miss shows in C's lane, across from B's.
+			using (var g = Lobby())
+			{
+				g.Run("remote join B", "remote join C");
+				Start(g);
+				g.Run("remote rpc C 1 RPC_PlayerFailAtTarget C 3", "wait 1");
+				Assert.Equal(new Vector3(-11, 0, 24), Game.Find("FailEffect(Clone)").transform.position);
+			}
 		}
 
 		[Fact]

@@ -665,7 +665,7 @@ namespace Multiplayer
 			case 0:
 				{
 					GameObject _fail0 = Instantiate(FailPrefab) as GameObject;
-					_fail0.transform.position = new Vector3 (11,0,-72+48*(g_targetIndex-1));
+					_fail0.transform.position = new Vector3 (0,0,-72+48*(g_targetIndex-1));
 					Destroy (_fail0, 3f);
 				break;
 				}
@@ -685,7 +685,7 @@ namespace Multiplayer
 					m_scoreControl.TimerPaused3 = true;
 					m_scoreControl.FailedCount += 1;
 					GameObject _fail2 = Instantiate(FailPrefab) as GameObject;
-					_fail2.transform.position = new Vector3 (11,0,-72+48*(g_targetIndex-1));
+					_fail2.transform.position = new Vector3 (-11,0,-72+48*(g_targetIndex-1));
 					Destroy (_fail2, 3f);
 				break;
 				}
@@ -695,7 +695,7 @@ namespace Multiplayer
 				m_scoreControl.TimerPaused4 = true;
 				m_scoreControl.FailedCount += 1;
 				GameObject _fail3 = Instantiate(FailPrefab) as GameObject;
-				_fail3.transform.position = new Vector3 (11,0,-72+48*(g_targetIndex-1));
+				_fail3.transform.position = new Vector3 (0,13.5f,-72+48*(g_targetIndex-1));
 				Destroy (_fail3, 3f);
 				break;
 				}
@@ -705,7 +705,7 @@ namespace Multiplayer
 				m_scoreControl.TimerPaused5 = true;
 				m_scoreControl.FailedCount += 1;
 				GameObject _fail4 = Instantiate(FailPrefab) as GameObject;
-				_fail4.transform.position = new Vector3 (11,0,-72+48*(g_targetIndex-1));
+				_fail4.transform.position = new Vector3 (0,-13.5f,-72+48*(g_targetIndex-1));
 				Destroy (_fail4, 3f);
 				break;
 				}
