@@ -277,6 +277,9 @@ namespace Tests
 				Assert.Equal(50, PlayerPrefs.GetInt("GPPOINTKey"));
 				Assert.Contains("GPPOINT: 50", show);
 
+				// A video skipped or failed pays nothing and the button stays.
+				Object.FindObjectOfType<GameEndFrontCanvasControl>().OnVideoFinished(false, "V4VCZone3", 0);
+				Assert.Equal(110, PlayerPrefs.GetInt("EndlessCoin"));
 				g.Run("click NoAdBtn");
 				Assert.Contains("[adcolony] video V4VCZone3 shown", g.Log);
 				Assert.Equal(160, PlayerPrefs.GetInt("EndlessCoin"));

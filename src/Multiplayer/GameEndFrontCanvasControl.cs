@@ -150,7 +150,7 @@ namespace Multiplayer {
 		public void OnVideoFinished(bool success, string name, int amount) {
 			ADCAdManager.RemoveOnV4VCResultMethod( new AdColony.V4VCResultDelegate( OnVideoFinished ) );
 			SoundManager.Instance.Play("endlessBGM",true);
-			AddPoint ();
+			if(success) AddPoint ();
 		}
 		//==============================================================
 		// ポイント加算処理
