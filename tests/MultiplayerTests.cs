@@ -209,7 +209,8 @@ namespace Tests
 				Assert.Contains("CoinText: 000080", g.Show());
 				Start(g);
 				Assert.Equal(80, PlayerPrefs.GetInt("EndlessCoin"));
-				g.Run("click ItemSetButton0");
+				// A tap on an empty box uses nothing and leaves the bought item usable.
+				g.Run("click ItemSetButton1", "click ItemSetButton0");
 				Assert.Contains("[sound] play endlessSkip volume 1", g.Log);
 				Assert.Contains("rpc RPC_PlayerUseItem(" + Me + ", 0) to Others", g.Log);
 				Assert.Equal(1, TargetIndex);

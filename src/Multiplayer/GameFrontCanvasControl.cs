@@ -502,6 +502,7 @@ namespace Multiplayer
 				{
 					FlurryManager.logEvent( "Multi_Use_Meteor");
 				}
+				SetActiveButton(false);
 			}
 		}
 
@@ -607,7 +608,6 @@ namespace Multiplayer
 			
 			SingletonMonoBehaviour<SoundManager>.Instance.Play ("tap", false, false, 1.0f);
 			UseBoxItem(0);
-			SetActiveButton(false);
 			if(GameObject.Find("SetBox0/ItemImageM1(Clone)")) {
 				SingleInstance<GameNetHandle>.Instance.G2N_PlayerUseItem (GameNetHandle.MULTIPLAYER_ITEM.ITEM_SKIP);
 			} else if(GameObject.Find("SetBox0/ItemImageM2(Clone)")) {
@@ -622,7 +622,6 @@ namespace Multiplayer
 			
 			SingletonMonoBehaviour<SoundManager>.Instance.Play ("tap", false, false, 1.0f);
 			UseBoxItem(1);
-			SetActiveButton(false);
 			if(GameObject.Find("SetBox1/ItemImageM1(Clone)")) {
 				SingleInstance<GameNetHandle>.Instance.G2N_PlayerUseItem (GameNetHandle.MULTIPLAYER_ITEM.ITEM_SKIP);
 			} else if(GameObject.Find("SetBox1/ItemImageM2(Clone)")) {
@@ -637,7 +636,6 @@ namespace Multiplayer
 			
 			SingletonMonoBehaviour<SoundManager>.Instance.Play ("tap", false, false, 1.0f);
 			UseBoxItem(2);
-			SetActiveButton(false);
 			if(GameObject.Find("SetBox2/ItemImageM1(Clone)")) {
 				SingleInstance<GameNetHandle>.Instance.G2N_PlayerUseItem (GameNetHandle.MULTIPLAYER_ITEM.ITEM_SKIP);
 			} else if(GameObject.Find("SetBox2/ItemImageM2(Clone)")) {
