@@ -488,6 +488,7 @@ namespace Multiplayer
                 if (isGameClear)
                 {
                     StartCoroutine("GameCleared");
+                    yield break;
                 }
                 yield return null;
             }
