@@ -209,7 +209,8 @@ namespace Tests
 				Assert.Contains("CoinText: 000080", g.Show());
 				Start(g);
 				Assert.Equal(80, PlayerPrefs.GetInt("EndlessCoin"));
-				g.Run("click ItemSetButton0");
+				// A tap on an empty box uses nothing and leaves the bought item usable.
+				g.Run("click ItemSetButton1", "click ItemSetButton0");
 				Assert.Contains("[sound] play endlessSkip volume 1", g.Log);
 				Assert.Contains("rpc RPC_PlayerUseItem(" + Me + ", 0) to Others", g.Log);
 				Assert.Equal(1, TargetIndex);
@@ -277,6 +278,9 @@ namespace Tests
 				Assert.Equal(50, PlayerPrefs.GetInt("GPPOINTKey"));
 				Assert.Contains("GPPOINT: 50", show);
 
+				// A video skipped or failed pays nothing and the button stays.
+				Object.FindObjectOfType<GameEndFrontCanvasControl>().OnVideoFinished(false, "V4VCZone3", 0);
+				Assert.Equal(110, PlayerPrefs.GetInt("EndlessCoin"));
 				g.Run("click NoAdBtn");
 				Assert.Contains("[adcolony] video V4VCZone3 shown", g.Log);
 				Assert.Equal(160, PlayerPrefs.GetInt("EndlessCoin"));
@@ -385,6 +389,14 @@ namespace Tests
 				g.Run("wait 4");
 				Assert.Equal(Me, PlayerPrefs.GetString("RankNameKey"));
 				Assert.Contains("PlayerName2: B", g.Show());
+			}
+			// C, the third player, fails: the miss shows in C's lane, across from B's.
+			using (var g = Lobby())
+			{
+				g.Run("remote join B", "remote join C");
+				Start(g);
+				g.Run("remote rpc C 1 RPC_PlayerFailAtTarget C 3", "wait 1");
+				Assert.Equal(new Vector3(-11, 0, 24), Game.Find("FailEffect(Clone)").transform.position);
 			}
 		}
 
