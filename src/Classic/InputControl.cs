@@ -390,9 +390,9 @@ namespace Classic
             while(true){
                 if (Input.GetMouseButtonDown(0)){
                     flickStartPosition= new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    flickStartTime= Time.time;
+                    flickStartTime= Time.realtimeSinceStartup;
                 }
-                if(Input.GetMouseButtonUp(0) && Time.time - flickStartTime < maxFlickTime){
+                if(Input.GetMouseButtonUp(0) && Time.realtimeSinceStartup - flickStartTime < maxFlickTime){
                         
                     if(-(flickStartPosition.x - Input.mousePosition.x)/Screen.width > maxFlickWidth){
                         SingletonMonoBehaviour<SoundManager>.Instance.Play("rotate", false, false, 1.0f);
@@ -416,9 +416,9 @@ namespace Classic
             while(true){
                 if (Input.GetMouseButtonDown(0)){
                     flickStartPosition= new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    flickStartTime= Time.time;
+                    flickStartTime= Time.realtimeSinceStartup;
                 }
-                if(Input.GetMouseButtonUp(0) && Time.time - flickStartTime < maxFlickTime){  
+                if(Input.GetMouseButtonUp(0) && Time.realtimeSinceStartup - flickStartTime < maxFlickTime){  
                     if((flickStartPosition.y - Input.mousePosition.y)/Screen.height > maxFlickWidth/2){
                         SingletonMonoBehaviour<SoundManager>.Instance.Play("rotate", false, false, 1.0f);
                         if(Mathf.Abs(flickStartPosition.x - Input.mousePosition.x) < Mathf.Abs(flickStartPosition.y - Input.mousePosition.y)){
@@ -441,9 +441,9 @@ namespace Classic
             while(true){
                 if (Input.GetMouseButtonDown(0)){
                     flickStartPosition= new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    flickStartTime= Time.time;
+                    flickStartTime= Time.realtimeSinceStartup;
                 }
-               if(Input.GetMouseButtonUp(0) && Time.time - flickStartTime < maxTapTime){    
+               if(Input.GetMouseButtonUp(0) && Time.realtimeSinceStartup - flickStartTime < maxTapTime){    
                     if(Mathf.Abs(flickStartPosition.x - Input.mousePosition.x)/Screen.width < 0.03f){
                         if(Mathf.Abs(flickStartPosition.y - Input.mousePosition.y)/Screen.height < 0.015f){
                             Time.timeScale=1;

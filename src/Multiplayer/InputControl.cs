@@ -308,10 +308,10 @@ namespace Multiplayer
 			while (true) {
 				if (Input.GetMouseButtonDown (0)) {
 					flickStartPosition = new Vector2 (Input.mousePosition.x, Input.mousePosition.y);
-					flickStartTime = Time.time;	
+					flickStartTime = Time.realtimeSinceStartup;	
 				}
 			
-				if (Input.GetMouseButtonUp (0) && Time.time - flickStartTime < maxFlickTime) {
+				if (Input.GetMouseButtonUp (0) && Time.realtimeSinceStartup - flickStartTime < maxFlickTime) {
 					if (-(flickStartPosition.x - Input.mousePosition.x) / Screen.width > maxTapTime) {
 						SingletonMonoBehaviour<SoundManager>.Instance.Play ("rotate");
 						if (Mathf.Abs (flickStartPosition.x - Input.mousePosition.x) > Mathf.Abs (flickStartPosition.y - Input.mousePosition.y)) {
@@ -339,10 +339,10 @@ namespace Multiplayer
 			while (true) {
 				if (Input.GetMouseButtonDown (0)) {
 					flickStartPosition = new Vector2 (Input.mousePosition.x, Input.mousePosition.y);
-					flickStartTime = Time.time;	
+					flickStartTime = Time.realtimeSinceStartup;	
 				}
 			
-				if (Input.GetMouseButtonUp (0) && Time.time - flickStartTime < maxFlickTime) {
+				if (Input.GetMouseButtonUp (0) && Time.realtimeSinceStartup - flickStartTime < maxFlickTime) {
 					if ((flickStartPosition.y - Input.mousePosition.y) / Screen.height > .1f) {
 						SingletonMonoBehaviour<SoundManager>.Instance.Play ("rotate");
 						if (Mathf.Abs (flickStartPosition.x - Input.mousePosition.x) < Mathf.Abs (flickStartPosition.y - Input.mousePosition.y)) {
@@ -369,10 +369,10 @@ namespace Multiplayer
 			while (true) {
 				if (Input.GetMouseButtonDown (0)) {
 					flickStartPosition = new Vector2 (Input.mousePosition.x, Input.mousePosition.y);
-					flickStartTime = Time.time;	
+					flickStartTime = Time.realtimeSinceStartup;	
 				}
 			
-				if (Input.GetMouseButtonUp (0) && Time.time - flickStartTime < InputControl.maxTapTime) {
+				if (Input.GetMouseButtonUp (0) && Time.realtimeSinceStartup - flickStartTime < InputControl.maxTapTime) {
 					if (Mathf.Abs (flickStartPosition.x - Input.mousePosition.x) / Screen.width < 0.03f) {
 						if (Mathf.Abs (flickStartPosition.y - Input.mousePosition.y) / Screen.height < 0.015f) {
 							Time.timeScale = 1f;
