@@ -64,9 +64,9 @@ public class ComboBackControl : MonoBehaviour
 
     public void ShowComboStars(int activeCount) {
         for(int i = 1; i <= m_starDic.Count; i++) {
-            var starDic = m_starDic[i];
-            foreach (var start in starDic) {
-                var starEffect = start.GetComponent<StarEffect>();
+            var starList = m_starDic[i];
+            foreach (var star in starList) {
+                var starEffect = star.GetComponent<StarEffect>();
                 if(starEffect != null)
                     starEffect.Active = i <= activeCount;
             }

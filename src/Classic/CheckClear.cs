@@ -16,7 +16,7 @@ namespace Classic
 		public Vector3[] ClearRotation;
 
 		GameObject rotateTarget;
-		int i  = 0;
+		int m_count  = 0;
 		MapControl mapControl;
 		public float ClearEase = 10.0f;
 
@@ -81,7 +81,7 @@ namespace Classic
 		{
 			if (NearEnoughtToClear())
 			{
-				i++;
+				m_count++;
 				OnTargetClear();
 			}
 			else
@@ -92,7 +92,7 @@ namespace Classic
 
 		public bool IsStageClear()
 		{
-			return ClearRotation.Length == i;
+			return ClearRotation.Length == m_count;
 		}
 
 		public Vector3 GetClearRotation()
@@ -101,11 +101,11 @@ namespace Classic
 			{
 				return new Vector3(0, 0, 0);
 			}
-			return ClearRotation[i];
+			return ClearRotation[m_count];
 		}
 		public void Reset()
 		{
-			i = 0;
+			m_count = 0;
 			Vector3 rotation;
 			int cubeIndex = System.Array.IndexOf(simpleCubeNames, rotateTarget.name.Replace("(Clone)", string.Empty));
 

@@ -192,7 +192,7 @@ public class GameControl : MonoBehaviour {
 		CreateGoalTarget (m_checkClear.GetClearRotation());
 
 		m_cameraControl.StartCoroutine("MoveFor",m_mapControl.StartRotation()*new Vector3(0,0,1f));
-		Camera.main.fieldOfView = 50;
+		Camera.main.fieldOfView = STAGE_FIELD_OF_VIEW;
 
 		m_checkClear.OnTargetClear = OnTargetClear;
 
@@ -376,7 +376,7 @@ public class GameControl : MonoBehaviour {
 			PlayerPrefs.Save();
 		}
 		//最後のステージならば完走アチーブ
-		else if (PlayerPrefs.GetInt("nextStage") == 47) {
+		else if (PlayerPrefs.GetInt("nextStage") == maxStage) {
 			SocialPlayManager.Instance.Achievement(12);
 			FlurryManager.logEvent(FlurryEvent[12]);
 			

@@ -38,10 +38,7 @@ namespace Classic
     }
 
 	void createTapEffect(Vector3 position){
-		GameObject obj;
-		obj = (GameObject)Instantiate(tapEffectPrefab, position, Quaternion.identity);
-
-		Destroy(obj, 1.0f);
+		Destroy(Instantiate(tapEffectPrefab, position, Quaternion.identity), 1.0f);
 	}
 
 	IEnumerator tapEffectStart(){

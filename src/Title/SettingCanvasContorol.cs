@@ -24,7 +24,7 @@ namespace Title
 		private GameObject m_canvasGroup;
 		private Canvas	m_titleBackCanvas;
 		private Canvas 	m_titleFrontCanvas;
-		private GameObject	m_cube;
+		private GameObject	m_uiCamera;
 		private GameObject	m_scrollView;
 		private bool showflg;
 		
@@ -35,9 +35,9 @@ namespace Title
 			// TitleBackCanvas, UICamera and PremiumButton must therefore be active when Awake
 			// runs, or the chained calls throw.
 			m_canvasGroup = transform.Find("CanvasGroup").gameObject;
-			m_titleBackCanvas 	= GameObject.Find("TitleFrontCanvas").GetComponent<Canvas>();
-			m_titleFrontCanvas 	= GameObject.Find("TitleBackCanvas").GetComponent<Canvas>();
-			m_cube				= GameObject.Find("UICamera").gameObject;
+			m_titleBackCanvas 	= GameObject.Find("TitleBackCanvas").GetComponent<Canvas>();
+			m_titleFrontCanvas 	= GameObject.Find("TitleFrontCanvas").GetComponent<Canvas>();
+			m_uiCamera				= GameObject.Find("UICamera").gameObject;
 			m_scrollView		= transform.Find("ScrollView").gameObject;
 			GameObject.Find("PremiumButton").SetActive(false);
 		}
@@ -58,13 +58,13 @@ namespace Title
 			// SE再生
 			SingletonMonoBehaviour<SoundManager>.Instance.Play("tap", false, false, 1.0f);
 			
-			int childrenCount = m_cube.transform.childCount;
+			int childrenCount = m_uiCamera.transform.childCount;
 			Transform child;
 			if(showflg) {
 				this.m_status = SettingCanvasContorol.GameStatus.STAT_NULL;
 				showflg = false;
 				for(int i=0; i < childrenCount; i++) {
-					child = m_cube.transform.GetChild(i);
+					child = m_uiCamera.transform.GetChild(i);
 					child.gameObject.SetActive(true);
 				}
 				m_titleBackCanvas.enabled = true;
@@ -80,7 +80,7 @@ namespace Title
 				// The loop covers every direct child of the UICamera object, so anything parented
 				// there stays hidden while settings are open.
 				for(int i=0; i < childrenCount; i++) {
-					child = m_cube.transform.GetChild(i);
+					child = m_uiCamera.transform.GetChild(i);
 					child.gameObject.SetActive(false);
 				}
 				m_titleBackCanvas.enabled = false;
