@@ -62,7 +62,7 @@ namespace Endless
 
             // 画面の隅から飛んでくるエフェクト
             Vector3 pos = Camera.main.transform.position + new Vector3(0f,-1.5f,8f);
-            GameObject oneShotGO = (GameObject)(UnityEngine.Object.Instantiate(m_oneShotEffect, pos, Quaternion.identity)) as GameObject;
+            GameObject oneShotGO = (GameObject)(UnityEngine.Object.Instantiate(m_oneShotEffect, pos, Quaternion.identity));
             UnityEngine.Object.Destroy(oneShotGO,0.5f);
 
             // ブロック2つ消しゴム

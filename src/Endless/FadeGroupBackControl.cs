@@ -14,7 +14,7 @@ namespace Endless
         private GameObject m_zodiacImageCanvas;
         private GameControl m_gameControl;
         private GameFrontCanvasControl m_gameFrontCanvasControl;
-        private int m_zodiacImage;
+        private int m_zodiacNumber;
 
         public bool isPostCardScene;
         public bool isPostCardShow; 
@@ -98,11 +98,11 @@ namespace Endless
         {
             isPostCardShow = false;
             SingletonMonoBehaviour<SoundManager>.Instance.Play("tap", false, false, 1f);
-            m_zodiacBuyControl.BuyZodiac(m_zodiacImage);
+            m_zodiacBuyControl.BuyZodiac(m_zodiacNumber);
             m_zodiacDialog.SetActive(false);
             m_homeFrontGroup.gameObject.SetActive(true);
 
-            m_gameControl.StartCoroutine("OnPostCardView", m_zodiacImage);
+            m_gameControl.StartCoroutine("OnPostCardView", m_zodiacNumber);
             isPostCardScene = true;
 
         }
@@ -118,7 +118,7 @@ namespace Endless
 
         public void ShowZodiac(int num)
         {
-            m_zodiacImage = num;
+            m_zodiacNumber = num;
             
             if(m_zodiacBuyControl.CheckBoughtZodiac(num))
             {

@@ -308,10 +308,8 @@ namespace Endless
 			int coin = m_arrivalControl.Bonus;
 			m_coinControl.AddCoin(coin);
 			
-			string arg01Str;
 			int clearPanel = Mathf.FloorToInt(score / 10) * GLASS_MAX;
-			arg01Str = "Plus_Clear_Panel_" + clearPanel.ToString();
-			FlurryManager.logEvent(arg01Str);
+			FlurryManager.logEvent("Plus_Clear_Panel_" + clearPanel.ToString());
 			
 			// ランキングにスコア送信
 			SocialPlayManager.Instance.ReportScore(0, score + coin, null);
@@ -390,7 +388,7 @@ namespace Endless
 				yield return null;
 			}
 			
-			yield return new WaitForSeconds(12.0f);
+			yield return new WaitForSeconds(ComboControl.FEVER_TIME);
 
 
 			if(m_comboControl.IsFever()) {

@@ -43,15 +43,15 @@ namespace Endless
 			m_coinControl = Camera.main.gameObject.GetComponent<CoinControl>();
 			m_AdMobManager = GameObject.Find("AdMobManager").GetComponent<AdMobManager>();
 
-			GameObject null_homeFrontCanvasGO = GameObject.Find("HomeFrontCanvas");
-			m_itemControl = null_homeFrontCanvasGO.GetComponent<ItemControl>();
+			GameObject homeFrontCanvasGO = GameObject.Find("HomeFrontCanvas");
+			m_itemControl = homeFrontCanvasGO.GetComponent<ItemControl>();
 
-			GameObject null_GameEndFontGO = GameObject.FindWithTag ("GameEndFront");
-            m_scoreText = null_GameEndFontGO.transform.Find("ScoreText").GetComponent<Text>();
-            m_bestScoreText = null_GameEndFontGO.transform.Find("BestScoreText").GetComponent<Text>();
-            m_coinText = null_GameEndFontGO.transform.Find("CoinText").GetComponent<Text>();
-            m_bestScoreLabel = null_GameEndFontGO.transform.Find("BestScoreLabel").GetComponent<Image>();
-            m_newBestScoreLabel = null_GameEndFontGO.transform.Find("NewBestScoreLabel").GetComponent<Image>();
+			GameObject gameEndFrontGO = GameObject.FindWithTag ("GameEndFront");
+            m_scoreText = gameEndFrontGO.transform.Find("ScoreText").GetComponent<Text>();
+            m_bestScoreText = gameEndFrontGO.transform.Find("BestScoreText").GetComponent<Text>();
+            m_coinText = gameEndFrontGO.transform.Find("CoinText").GetComponent<Text>();
+            m_bestScoreLabel = gameEndFrontGO.transform.Find("BestScoreLabel").GetComponent<Image>();
+            m_newBestScoreLabel = gameEndFrontGO.transform.Find("NewBestScoreLabel").GetComponent<Image>();
 		
 			m_bestScoreLabel.enabled = false;
 			m_newBestScoreLabel.enabled = false;

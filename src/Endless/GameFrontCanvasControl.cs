@@ -46,13 +46,13 @@ namespace Endless
 			m_comboControl = Camera.main.GetComponent<ComboControl>();
 			m_fadeGroupBackControl = FindObjectOfType<FadeGroupBackControl>().GetComponent<FadeGroupBackControl>();
 
-			GameObject null_homeFrontCanvasGO = GameObject.Find("HomeFrontCanvas");
-			m_itemControl = null_homeFrontCanvasGO.GetComponent<ItemControl>();
+			GameObject homeFrontCanvasGO = GameObject.Find("HomeFrontCanvas");
+			m_itemControl = homeFrontCanvasGO.GetComponent<ItemControl>();
 
-			GameObject null_gameFrontGO = GameObject.FindGameObjectWithTag("GameFront");
+			GameObject gameFrontGO = GameObject.FindGameObjectWithTag("GameFront");
 			m_boxGO = new GameObject[ItemControl.ITEM_SET_MAX];
 			for (int i = 0; i < ItemControl.ITEM_SET_MAX; i++) {
-				m_boxGO[i] = null_gameFrontGO.transform.Find("SetBox"+i).gameObject;
+				m_boxGO[i] = gameFrontGO.transform.Find("SetBox"+i).gameObject;
 			}
 		}
 
@@ -82,9 +82,9 @@ namespace Endless
 
 				if (itemId > 0) {
 					//------- アイテムセット
-					GameObject null_item = Instantiate(m_itemControl.GetItemPrefab(itemId)) as GameObject;
-					null_item.transform.position = tmpBoxTrans.position;
-					null_item.transform.SetParent (tmpBoxTrans);
+					GameObject itemGO = Instantiate(m_itemControl.GetItemPrefab(itemId)) as GameObject;
+					itemGO.transform.position = tmpBoxTrans.position;
+					itemGO.transform.SetParent (tmpBoxTrans);
 					NoItemBoxAlpha(i,1.0f);
 				} else {
 					//------- アイテム無し
@@ -141,7 +141,7 @@ namespace Endless
 		}
 
 		public void FlurryCheckBoxItem() {
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < ItemControl.ITEM_SET_MAX; i++) {
 				int itemId = m_itemControl.GetBoxItemId (i);
 
 				if (itemId == 1) {
@@ -211,7 +211,7 @@ namespace Endless
 				alpha = 0.2f;
 			}
 
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < ItemControl.ITEM_SET_MAX; i++) {
                 Transform tmpGO = transform.Find("FadeGroup").Find("SetBox" + i.ToString());
                 Image tmpImg = tmpGO.GetComponent<Image>();
 				Color tmpColor = tmpImg.color;
@@ -237,7 +237,7 @@ namespace Endless
 		}
 		
 		private void UseItemButtn() {
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < ItemControl.ITEM_SET_MAX; i++) {
                 Transform tmpGO = transform.Find("FadeGroup").Find("SetBox" + i.ToString());
 
 				Image tmpImg2 = null;
@@ -322,9 +322,9 @@ namespace Endless
 
 		private void StopFever() {
 			m_gameControl.StopFever ();
-			GameObject null_feverStartGO = GameObject.Find("FeverStart");
-			if (null_feverStartGO != null) {
-				null_feverStartGO.SetActive (false);
+			GameObject feverStartGO = GameObject.Find("FeverStart");
+			if (feverStartGO != null) {
+				feverStartGO.SetActive (false);
 			}
 		}
 
@@ -373,7 +373,7 @@ namespace Endless
 
 		//------------------- 共通
 		private void SetActiveButton(bool flg) {
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < ItemControl.ITEM_SET_MAX; i++)
             {
                 transform.Find("FadeGroup").Find("ItemSetButton"+i.ToString()).GetComponent<Button>().interactable = flg;
             }

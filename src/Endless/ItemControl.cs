@@ -40,8 +40,8 @@ namespace Endless
 			m_coinControl = Camera.main.gameObject.GetComponent<CoinControl>();
 
             // 待機場：Canvas ＞ FadeGroup ＞ BlinkGroup
-            GameObject Item = GameObject.FindGameObjectWithTag("HomeFront");
-            Transform blinkGroup = Item.transform.Find("BlinkGroup");
+            GameObject homeFrontGO = GameObject.FindGameObjectWithTag("HomeFront");
+            Transform blinkGroup = homeFrontGO.transform.Find("BlinkGroup");
 			for (int i = 1; i <= ITEM_ID_MAX; i++)
 			{
 				m_itemPrice[i] = GameManager.Instance.GetItemMaster(i).coin;

@@ -95,7 +95,7 @@ namespace Endless
 			{
 				GameObject runwayGO = Instantiate( runwayPrefab ) as GameObject;
 				//ゴールの数分だけ作成
-				for(int j = 0; j < 10; j++)
+				for(int j = 0; j < GameControl.GLASS_MAX; j++)
 				{
 					//wallを作る
 					GameObject wallGO = Instantiate( wallPrefab ) as GameObject;
@@ -121,10 +121,10 @@ namespace Endless
 					if(t.gameObject.name.Contains("GoalTargetBox")) {
 						t.collider.enabled = true;
 					}else if (t.gameObject.name.Contains("Wall")) {
-						((Transform)t.FindChild("Leftwall")).collider.enabled = true;
-						((Transform)t.FindChild("Rightwall")).collider.enabled = true;
-						((Transform)t.FindChild("Underwall")).collider.enabled = true;
-						((Transform)t.FindChild("Upperwall")).collider.enabled = true;
+						t.FindChild("Leftwall").collider.enabled = true;
+						t.FindChild("Rightwall").collider.enabled = true;
+						t.FindChild("Underwall").collider.enabled = true;
+						t.FindChild("Upperwall").collider.enabled = true;
 					}
 				}
 			}

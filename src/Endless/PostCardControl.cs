@@ -43,7 +43,7 @@ namespace Endless
 			// Yielding on the camera's coroutine holds the rest of the sequence until the move
 			// finishes.
 			yield return m_cameraControl.StartCoroutine(m_cameraControl.MoveTo(m_mapControl.StartPosition(), m_mapControl.StartCameraRotation(), 2.0f));
-			Camera.main.fieldOfView = 50;
+			Camera.main.fieldOfView = GameControl.STAGE_FIELD_OF_VIEW;
 
 			// The forward vector (0,0,1) rotated by the map's start rotation gives the direction
 			// MoveFor receives.

@@ -45,10 +45,10 @@ namespace Endless
 
 		public void SetPostCardImage(int postCardNum) {
 
-			Image m_plusImage = gameObject.transform.FindChild("Mask").transform.FindChild("Content").GetComponent<Image>();
-			m_plusImage.sprite = shareImages[postCardNum].image;
+			Image plusImage = gameObject.transform.FindChild("Mask").transform.FindChild("Content").GetComponent<Image>();
+			plusImage.sprite = shareImages[postCardNum].image;
 			// The entry's imageYPosition sets the picture's vertical offset inside the mask.
-			m_plusImage.GetComponent<RectTransform>().localPosition = new Vector2(0,shareImages[postCardNum].imageYPosition);
+			plusImage.GetComponent<RectTransform>().localPosition = new Vector2(0,shareImages[postCardNum].imageYPosition);
 			selectingPostCardNum = postCardNum;
 		}
 
@@ -73,11 +73,11 @@ namespace Endless
 
 			// The Resources path "Image/Post" plus the number matches the number in the PNG file
 			// name, so sprite n is always written to Post n.png.
-			Sprite m_postCardSprite = Resources.Load<Sprite>("Image/Post"+selectingPostCardNum.ToString());
+			Sprite postCardSprite = Resources.Load<Sprite>("Image/Post"+selectingPostCardNum.ToString());
 
 
 			// テクスチャオブジェクトの変数texを宣言
-			Texture2D tex = m_postCardSprite.texture;
+			Texture2D tex = postCardSprite.texture;
 
 			//  PNGエンコード
 			byte[] postcard_PNGData = tex.EncodeToPNG();
