@@ -44,8 +44,8 @@ namespace Multiplayer
                 return false;
             }
             float length = Vector3.Distance(Camera.main.transform.position, m_targetStartPos);
-            float color = length / 48.0f;
-            bool isComboTrue = (color >= COMBO_RATE);
+            float ratio = length / 48.0f;
+            bool isComboTrue = (ratio >= COMBO_RATE);
             if (isComboTrue == true)
             {
                 m_comboCount++;

@@ -1616,9 +1616,9 @@ namespace Multiplayer
             for (int i = 0; i < m_usedBlockCount; i++)
             {
 
-                int num = GLASS_MAX + i;
-                Destroy(GameObject.Find("Wall" + (num + 1)));
-                Destroy(GameObject.Find("GoalTargetBox" + (num + 1)));
+                int createdIndex = GLASS_MAX + i;
+                Destroy(GameObject.Find("Wall" + (createdIndex + 1)));
+                Destroy(GameObject.Find("GoalTargetBox" + (createdIndex + 1)));
             }
         }
 

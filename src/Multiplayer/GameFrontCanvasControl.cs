@@ -508,7 +508,7 @@ namespace Multiplayer
 
 		public void FlurryCheckBoxItem(){
 			
-			for(int i = 0; i < 3; i++)
+			for(int i = 0; i < ItemControl.ITEM_SET_MAX; i++)
 			{
 				int box_item_id = m_itemControl.GetBoxItemId(i); 
 				if(box_item_id == 1){
@@ -558,7 +558,7 @@ namespace Multiplayer
 		}
 		private void UseItemAlpha(float alpha)
 		{
-			for(int id = 0; id < 3 ; ++id)
+			for(int id = 0; id < ItemControl.ITEM_SET_MAX ; ++id)
 			{
 				Transform fade = transform.Find("FadeGroup").Find ("SetBox" + id);
 				Image image = fade.GetComponent<Image>();
@@ -587,7 +587,7 @@ namespace Multiplayer
 
 		private void UseItemButtn()
 		{
-			for(int id = 0; id < 3 ; ++id)
+			for(int id = 0; id < ItemControl.ITEM_SET_MAX ; ++id)
 			{
 				Transform fade = transform.Find("FadeGroup").Find ("SetBox" + id);
 				Image bgImage = null;
@@ -677,7 +677,7 @@ namespace Multiplayer
 		/// <param name="flg">If set to <c>true</c> flg.</param>
 		private void SetActiveButton(bool flg)
 		{
-			for(int id = 0; id<3; ++id)
+			for(int id = 0; id<ItemControl.ITEM_SET_MAX; ++id)
 			{
 				Button button = transform.Find("FadeGroup").Find("ItemSetButton" + id).GetComponent<Button>();
 				button.interactable = flg;

@@ -618,7 +618,7 @@ namespace Multiplayer
 				{
 					SingletonMonoBehaviour<SoundManager>.Instance.Play("success", false, false, 1f);
 					GameObject _success = Instantiate (SuccessPrefab) as GameObject;
-					_success.transform.position = new Vector3 (0, 0, -72 + 48 * (g_targetIndex - 1));
+					_success.transform.position = new Vector3 (0, 0, -72 + MapControl.WALL_DISTANCE * (g_targetIndex - 1));
 					Destroy (_success, 3f);
 				break;
 				}
@@ -626,7 +626,7 @@ namespace Multiplayer
 				{	
 					SingletonMonoBehaviour<SoundManager>.Instance.Play("success", false, false, 1f);
 					GameObject _success = Instantiate (SuccessPrefab) as GameObject;
-					_success.transform.position = new Vector3 (11, 0, -72 + 48 * (g_targetIndex - 1));
+					_success.transform.position = new Vector3 (11, 0, -72 + MapControl.WALL_DISTANCE * (g_targetIndex - 1));
 					Destroy (_success, 3f);
 				break;
 				}
@@ -634,7 +634,7 @@ namespace Multiplayer
 				{
 					SingletonMonoBehaviour<SoundManager>.Instance.Play("success", false, false, 1f);
 					GameObject _success = Instantiate(SuccessPrefab) as GameObject;
-					_success.transform.position = new Vector3 (-11,0,-72+48*(g_targetIndex-1));
+					_success.transform.position = new Vector3 (-11,0,-72+MapControl.WALL_DISTANCE*(g_targetIndex-1));
 					Destroy (_success, 3f);
 				break;
 				}
@@ -642,7 +642,7 @@ namespace Multiplayer
 				{
 					SingletonMonoBehaviour<SoundManager>.Instance.Play("success", false, false, 1f);
 					GameObject _success = Instantiate(SuccessPrefab) as GameObject;
-					_success.transform.position = new Vector3 (0,13.5f,-72+48*(g_targetIndex-1));
+					_success.transform.position = new Vector3 (0,13.5f,-72+MapControl.WALL_DISTANCE*(g_targetIndex-1));
 					Destroy (_success, 3f);
 				break;
 				}
@@ -650,7 +650,7 @@ namespace Multiplayer
 				{
 					SingletonMonoBehaviour<SoundManager>.Instance.Play("success", false, false, 1f);
 					GameObject _success = Instantiate(SuccessPrefab) as GameObject;
-					_success.transform.position = new Vector3 (0,-13.5f,-72+48*(g_targetIndex-1));
+					_success.transform.position = new Vector3 (0,-13.5f,-72+MapControl.WALL_DISTANCE*(g_targetIndex-1));
 					Destroy (_success, 3f);
 				break;
 				}
@@ -665,7 +665,7 @@ namespace Multiplayer
 			case 0:
 				{
 					GameObject _fail0 = Instantiate(FailPrefab) as GameObject;
-					_fail0.transform.position = new Vector3 (0,0,-72+48*(g_targetIndex-1));
+					_fail0.transform.position = new Vector3 (0,0,-72+MapControl.WALL_DISTANCE*(g_targetIndex-1));
 					Destroy (_fail0, 3f);
 				break;
 				}
@@ -675,7 +675,7 @@ namespace Multiplayer
 					m_scoreControl.TimerPaused2 = true;
 					m_scoreControl.FailedCount += 1;
 					GameObject _fail1 = Instantiate(FailPrefab) as GameObject;
-					_fail1.transform.position = new Vector3 (11,0,-72+48*(g_targetIndex-1));
+					_fail1.transform.position = new Vector3 (11,0,-72+MapControl.WALL_DISTANCE*(g_targetIndex-1));
 					Destroy (_fail1, 3f);
 				break;
 				}
@@ -685,7 +685,7 @@ namespace Multiplayer
 					m_scoreControl.TimerPaused3 = true;
 					m_scoreControl.FailedCount += 1;
 					GameObject _fail2 = Instantiate(FailPrefab) as GameObject;
-					_fail2.transform.position = new Vector3 (-11,0,-72+48*(g_targetIndex-1));
+					_fail2.transform.position = new Vector3 (-11,0,-72+MapControl.WALL_DISTANCE*(g_targetIndex-1));
 					Destroy (_fail2, 3f);
 				break;
 				}
@@ -695,7 +695,7 @@ namespace Multiplayer
 				m_scoreControl.TimerPaused4 = true;
 				m_scoreControl.FailedCount += 1;
 				GameObject _fail3 = Instantiate(FailPrefab) as GameObject;
-				_fail3.transform.position = new Vector3 (0,13.5f,-72+48*(g_targetIndex-1));
+				_fail3.transform.position = new Vector3 (0,13.5f,-72+MapControl.WALL_DISTANCE*(g_targetIndex-1));
 				Destroy (_fail3, 3f);
 				break;
 				}
@@ -705,7 +705,7 @@ namespace Multiplayer
 				m_scoreControl.TimerPaused5 = true;
 				m_scoreControl.FailedCount += 1;
 				GameObject _fail4 = Instantiate(FailPrefab) as GameObject;
-				_fail4.transform.position = new Vector3 (0,-13.5f,-72+48*(g_targetIndex-1));
+				_fail4.transform.position = new Vector3 (0,-13.5f,-72+MapControl.WALL_DISTANCE*(g_targetIndex-1));
 				Destroy (_fail4, 3f);
 				break;
 				}

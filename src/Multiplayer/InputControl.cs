@@ -113,21 +113,21 @@ namespace Multiplayer
 										newRotationRange = rotationRange * (1.0f - Mathf.Abs (rotateRatio));
 										newRotateTime = rotateTime * (1.0f - Mathf.Abs (rotateRatio));
 										if (newRotationRange > 0.0f) {
-											if (Mathf.Abs (camRotX) < 5.0f) {
+											if (Mathf.Abs (camRotX) < minDiff) {
 												rotateTarget.transform.Rotate (new Vector3 (0, rotateRatio * 90.0f, 0), Space.World);
 												iTween.RotateBy (rotateTarget, iTween.Hash ("y", Mathf.Sign (flickStartPosition.x - position.x) * newRotationRange, 
 													"space", InputControl.space, 
 													"easeType", InputControl.easeType, 
 													"time", newRotateTime, 
 													"delay", InputControl.delay));
-											} else if (Mathf.Abs (camRotX - 270.0f) < 5.0f && Mathf.Abs (camRotY - 90.0f) < 5.0f) {
+											} else if (Mathf.Abs (camRotX - 270.0f) < minDiff && Mathf.Abs (camRotY - 90.0f) < minDiff) {
 												rotateTarget.transform.Rotate (new Vector3 (-rotateRatio * 90.0f, 0, 0), Space.World);
 												iTween.RotateBy (rotateTarget, iTween.Hash ("x", -Mathf.Sign (flickStartPosition.x - position.x) * newRotationRange, 
 													"space", InputControl.space, 
 													"easeType", InputControl.easeType, 
 													"time", newRotateTime, 
 													"delay", InputControl.delay));
-											} else if (Mathf.Abs (camRotX - 270.0f) < 5.0f && Mathf.Abs (camRotY) < 5.0f) {
+											} else if (Mathf.Abs (camRotX - 270.0f) < minDiff && Mathf.Abs (camRotY) < minDiff) {
 												rotateTarget.transform.Rotate (new Vector3 (0, 0, -rotateRatio * 90.0f), Space.World);
 												iTween.RotateBy (rotateTarget, iTween.Hash ("z", -Mathf.Sign (flickStartPosition.x - position.x) * newRotationRange, 
 													"space", InputControl.space, 
@@ -141,28 +141,28 @@ namespace Multiplayer
 										newRotationRange = rotationRange * (1.0f - Mathf.Abs (rotateRatioY));
 										newRotateTime = rotateTime * (1.0f - Mathf.Abs (rotateRatioY));
 										if (newRotationRange > 0.0f) {
-											if (Mathf.Abs (camRotY) < 5.0f) {
+											if (Mathf.Abs (camRotY) < minDiff) {
 												rotateTarget.transform.Rotate (new Vector3 (-rotateRatioY * 90.0f, 0, 0), Space.World);
 												iTween.RotateBy (rotateTarget, iTween.Hash ("x", -Mathf.Sign (flickStartPosition.y - position.y) * newRotationRange, 
 													"space", InputControl.space, 
 													"easeType", InputControl.easeType, 
 													"time", newRotateTime, 
 													"delay", InputControl.delay));
-											} else if (Mathf.Abs (camRotY - 90.0f) < 5.0f) {
+											} else if (Mathf.Abs (camRotY - 90.0f) < minDiff) {
 												rotateTarget.transform.Rotate (new Vector3 (0, 0, rotateRatioY * 90.0f), Space.World);
 												iTween.RotateBy (rotateTarget, iTween.Hash ("z", Mathf.Sign (flickStartPosition.y - position.y) * newRotationRange, 
 													"space", InputControl.space, 
 													"easeType", InputControl.easeType, 
 													"time", newRotateTime, 
 													"delay", InputControl.delay));
-											} else if (Mathf.Abs (camRotY - 180.0f) < 5.0f) {
+											} else if (Mathf.Abs (camRotY - 180.0f) < minDiff) {
 												rotateTarget.transform.Rotate (new Vector3 (rotateRatioY * 90.0f, 0, 0), Space.World);
 												iTween.RotateBy (rotateTarget, iTween.Hash ("x", Mathf.Sign (flickStartPosition.y - position.y) * newRotationRange, 
 													"space", InputControl.space, 
 													"easeType", InputControl.easeType, 
 													"time", newRotateTime, 
 													"delay", InputControl.delay));
-											} else if (Mathf.Abs (camRotY - 270.0f) < 5.0f) {
+											} else if (Mathf.Abs (camRotY - 270.0f) < minDiff) {
 												rotateTarget.transform.Rotate (new Vector3 (0, 0, -rotateRatioY * 90.0f), Space.World);
 												iTween.RotateBy (rotateTarget, iTween.Hash ("z", -Mathf.Sign (flickStartPosition.y - position.y) * newRotationRange, 
 													"space", InputControl.space, 
@@ -185,30 +185,30 @@ namespace Multiplayer
 								} else if (flickRateX > minFlickWidth || flickRateY > minFlickWidth) {
 									if (up) {
 										iTween.RotateTo (rotateTarget, iTween.Hash ("rotation", rotateTargetEulerAngle, 
-											"space", "World", 
-											"easeType", "easeOutQuad", 
+											"space", InputControl.space, 
+											"easeType", InputControl.easeType, 
 											"time", InputControl.maxTapTime, 
 											"delay", InputControl.delay));
 										yield return new WaitForSeconds (InputControl.maxTapTime);
 										flickTapReadyFlag = false;
 									} else if (Mathf.Abs (flickStartPosition.x - position.x) > Mathf.Abs (flickStartPosition.y - position.y)) {
 										float rotateRatioX = GetRotateAngleRatio (flickStartPosition.x - position.x);
-										if (Mathf.Abs (camRotX) < 5.0f) {
+										if (Mathf.Abs (camRotX) < minDiff) {
 											rotateTarget.transform.Rotate (new Vector3 (0, rotateRatioX * 90.0f, 0), Space.World);
-										} else if (Mathf.Abs (camRotX - 270.0f) < 5.0f && Mathf.Abs (camRotY - 90.0f) < 5.0f) {
+										} else if (Mathf.Abs (camRotX - 270.0f) < minDiff && Mathf.Abs (camRotY - 90.0f) < minDiff) {
 											rotateTarget.transform.Rotate (new Vector3 (-rotateRatioX * 90.0f, 0, 0), Space.World);
-										} else if (Mathf.Abs (camRotX - 270.0f) < 5.0f && Mathf.Abs (camRotY) < 5.0f) {
+										} else if (Mathf.Abs (camRotX - 270.0f) < minDiff && Mathf.Abs (camRotY) < minDiff) {
 											rotateTarget.transform.Rotate (new Vector3 (0, 0, -rotateRatioX * 90.0f), Space.World);
 										}
 									} else {
 										float rotateRatioY = GetRotateAngleRatio (flickStartPosition.y - position.y);
-										if (Mathf.Abs (camRotY) < 5.0f) {
+										if (Mathf.Abs (camRotY) < minDiff) {
 											rotateTarget.transform.Rotate (new Vector3 (-rotateRatioY * 90.0f, 0, 0), Space.World);
-										} else if (Mathf.Abs (camRotY - 90.0f) < 5.0f) {
+										} else if (Mathf.Abs (camRotY - 90.0f) < minDiff) {
 											rotateTarget.transform.Rotate (new Vector3 (0, 0, rotateRatioY * 90.0f), Space.World);
-										} else if (Mathf.Abs (camRotY - 180.0f) < 5.0f) {
+										} else if (Mathf.Abs (camRotY - 180.0f) < minDiff) {
 											rotateTarget.transform.Rotate (new Vector3 (rotateRatioY * 90.0f, 0, 0), Space.World);
-										} else if (Mathf.Abs (camRotY - 270.0f) < 5.0f) {
+										} else if (Mathf.Abs (camRotY - 270.0f) < minDiff) {
 											rotateTarget.transform.Rotate (new Vector3 (0, 0, -rotateRatioY * 90.0f), Space.World);
 										}
 									}
@@ -315,7 +315,7 @@ namespace Multiplayer
 					if (-(flickStartPosition.x - Input.mousePosition.x) / Screen.width > maxTapTime) {
 						SingletonMonoBehaviour<SoundManager>.Instance.Play ("rotate");
 						if (Mathf.Abs (flickStartPosition.x - Input.mousePosition.x) > Mathf.Abs (flickStartPosition.y - Input.mousePosition.y)) {
-							if (Mathf.Abs (Camera.main.transform.rotation.eulerAngles.x) < 5.0f) {
+							if (Mathf.Abs (Camera.main.transform.rotation.eulerAngles.x) < minDiff) {
 								Time.timeScale = 1f;
 								iTween.RotateBy (rotateTarget, iTween.Hash ("y", Mathf.Sign (flickStartPosition.x - Input.mousePosition.x) * InputControl.rotationRange, 
 									"space", InputControl.space, 
@@ -346,7 +346,7 @@ namespace Multiplayer
 					if ((flickStartPosition.y - Input.mousePosition.y) / Screen.height > .1f) {
 						SingletonMonoBehaviour<SoundManager>.Instance.Play ("rotate");
 						if (Mathf.Abs (flickStartPosition.x - Input.mousePosition.x) < Mathf.Abs (flickStartPosition.y - Input.mousePosition.y)) {
-							if (Mathf.Abs (Camera.main.transform.rotation.eulerAngles.y) < 5.0f) {
+							if (Mathf.Abs (Camera.main.transform.rotation.eulerAngles.y) < minDiff) {
 								Time.timeScale = 1f;
 								iTween.RotateBy (rotateTarget, iTween.Hash ("x", -Mathf.Sign (flickStartPosition.y - Input.mousePosition.y) * InputControl.rotationRange, 
 									"space", InputControl.space, 
@@ -378,7 +378,7 @@ namespace Multiplayer
 							Time.timeScale = 1f;
 							SingletonMonoBehaviour<SoundManager>.Instance.Play ("speedUp");
 							m_cameraControl.SetHighSpeed ();
-							yield return new WaitForSeconds (1.12f + 0f);
+							yield return new WaitForSeconds (1.12f);
 							yield break;
 						}
 					}

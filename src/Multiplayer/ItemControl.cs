@@ -55,7 +55,7 @@ public class ItemControl : MonoBehaviour
 
 		for(int i=1; i<=ITEM_ID_MAX; i++)
 		{
-			m_itemPrefabs[i] = (GameObject) Resources.Load("Prefabs/Items/ItemImageM"+i) as GameObject;
+			m_itemPrefabs[i] = (GameObject) Resources.Load("Prefabs/Items/ItemImageM"+i);
 		}
 
 		m_boxItemId = new int[ITEM_SET_MAX];
@@ -78,9 +78,9 @@ public class ItemControl : MonoBehaviour
 		{
 			m_coinControl.Coin -= m_itemPrice[itemId];
 
-			GameObject item1obj = Instantiate(m_itemPrefabs[itemId]) as GameObject;
-			item1obj.transform.position = m_boxGO[m_boxItemCount].transform.position;
-			item1obj.transform.SetParent(m_boxGO[m_boxItemCount].transform);
+			GameObject selectItemGO = Instantiate(m_itemPrefabs[itemId]) as GameObject;
+			selectItemGO.transform.position = m_boxGO[m_boxItemCount].transform.position;
+			selectItemGO.transform.SetParent(m_boxGO[m_boxItemCount].transform);
 			m_boxItemId[m_boxItemCount] = itemId;
 			m_boxItemCount++;
 			if(itemId==1){

@@ -155,9 +155,7 @@ namespace Multiplayer
                     perObj1.transform.SetParent(obj1.transform);
                     perObj1.name = "GoalTargetBox" + (i + 1);
 
-                    int num = m_gameControl.PlayerCount;
-
-                    switch (num) {
+                    switch (m_gameControl.PlayerCount) {
                         case 0:
                             GameObject perObj2 = Instantiate(wireObj) as GameObject;
                             perObj2.transform.position = new Vector3(0, 0, -71.0f + WALL_DISTANCE * i);
