@@ -103,7 +103,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K1_MapShowsOpenRunwaysFurnaceCameraHeightAndTotals()
+		public void MapShowsOpenRunwaysFurnaceCameraHeightAndTotals()
 		{
 			using (var g = StartClassic(5, true, "scoreInStage0", "3", "totalTimeScore", "12.34", "EndlessCoin", "42"))
 			{
@@ -128,7 +128,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K2_FirstRunFingerPointsAtTheFirstRunwayUntilItIsTapped()
+		public void FirstRunFingerPointsAtTheFirstRunwayUntilItIsTapped()
 		{
 			using (var g = StartClassic(-1, false))
 			{
@@ -144,7 +144,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K3_TappingAnOpenRunwayStartsItsStageALockedOneDoesNothing()
+		public void TappingAnOpenRunwayStartsItsStageALockedOneDoesNothing()
 		{
 			using (var g = StartClassic(2))
 			{
@@ -160,7 +160,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K4_FlickMovesTheMapOneLevelWithinTheOpenLevels()
+		public void FlickMovesTheMapOneLevelWithinTheOpenLevels()
 		{
 			using (var g = StartClassic(8))
 			{
@@ -178,7 +178,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K5_StartingAStageFliesInLaysGlassAndRunsTheCameraWithTheBlock()
+		public void StartingAStageFliesInLaysGlassAndRunsTheCameraWithTheBlock()
 		{
 			using (var g = StartClassic(0))
 			{
@@ -202,7 +202,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K6_FirstStageTeachesRotateUpRotateRightAndSpeedUp()
+		public void FirstStageTeachesRotateUpRotateRightAndSpeedUp()
 		{
 			using (var g = StartClassic(-1, false))
 			{
@@ -229,7 +229,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K7_SwipesTurnTheBlockAQuarterAShortDragSpringsBack()
+		public void SwipesTurnTheBlockAQuarterAShortDragSpringsBack()
 		{
 			using (var g = StartClassic(0))
 			{
@@ -254,7 +254,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K8_ATapSpeedsTheCameraUpUntilTheNextBox()
+		public void ATapSpeedsTheCameraUpUntilTheNextBox()
 		{
 			using (var g = StartClassic(0))
 			{
@@ -275,7 +275,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K9_TheRightPoseBreaksTheGlassAndTheNextGoalAppears()
+		public void TheRightPoseBreaksTheGlassAndTheNextGoalAppears()
 		{
 			using (var g = StartClassic(0))
 			{
@@ -292,7 +292,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K10_TheWrongPoseFailsAndReturnsToTheMapSavingNothing()
+		public void TheWrongPoseFailsAndReturnsToTheMapSavingNothing()
 		{
 			using (var g = StartClassic(0))
 			{
@@ -314,7 +314,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K11_StageClearSavesScoresCoinsUnlocksRaisesTheFurnaceAndLightsTheNextStage()
+		public void StageClearSavesScoresCoinsUnlocksRaisesTheFurnaceAndLightsTheNextStage()
 		{
 			using (var g = StartClassic(3, true, "timeScoreInStage0", "40.5"))
 			{
@@ -344,7 +344,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K12_TheGaugeFadesInRunsDownWithTimeAndMarksTheBestTime()
+		public void TheGaugeFadesInRunsDownWithTimeAndMarksTheBestTime()
 		{
 			using (var g = StartClassic(0, true, "timeScoreInStage0", "40.0"))
 			{
@@ -370,7 +370,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K13_StopButtonPausesResumesAndGoesBackToTheMap()
+		public void StopButtonPausesResumesAndGoesBackToTheMap()
 		{
 			using (var g = StartClassic(0))
 			{
@@ -395,7 +395,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K14_ConstellationViewOpensAfterFourStagesAndStopsTheBlink()
+		public void ConstellationViewOpensAfterFourStagesAndStopsTheBlink()
 		{
 			using (var g = StartClassic(4, true, "BlinkFlag", "1"))
 			{
@@ -419,7 +419,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K15_APostcardOpensFromItsConstellationSharesAndCloses()
+		public void APostcardOpensFromItsConstellationSharesAndCloses()
 		{
 			using (var g = StartClassic(8))
 			{
@@ -439,7 +439,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void K16_ClearingTheLastStageShowsTheEndOfContent()
+		public void ClearingTheLastStageShowsTheEndOfContent()
 		{
 			using (var g = StartClassic(46))
 			{
@@ -468,7 +468,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C2_ReplayingALevelsLastStageReportsItsAchievementAgain()
+		public void ReplayingALevelsLastStageReportsItsAchievementAgain()
 		{
 			using (var g = StartClassic(10))
 			{
@@ -481,7 +481,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C5_ButtonsFadeInTheTapSparklesAndTheFingerHides()
+		public void ButtonsFadeInTheTapSparklesAndTheFingerHides()
 		{
 			using (var g = new Game())
 			{

@@ -69,7 +69,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void E1_HomeShowsCoinsPricesAndSignsByWhatIsBoughtAndAffordable()
+		public void HomeShowsCoinsPricesAndSignsByWhatIsBoughtAndAffordable()
 		{
 			using (var g = Home("BoughtZodiac0=1"))
 			{
@@ -87,7 +87,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void E2_PlayFliesToTheRunwayAndStartsTheRun()
+		public void PlayFliesToTheRunwayAndStartsTheRun()
 		{
 			using (var g = Home())
 			{
@@ -112,7 +112,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void E3_FlicksTurnTheBlockAQuarterAndATapDashes()
+		public void FlicksTurnTheBlockAQuarterAndATapDashes()
 		{
 			using (var g = Play(Home()))
 			{
@@ -131,7 +131,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void E4_ClearsScoreFailsCostLivesAndTheThirdFailEndsTheRun()
+		public void ClearsScoreFailsCostLivesAndTheThirdFailEndsTheRun()
 		{
 			using (var g = Play(Home()))
 			{
@@ -156,7 +156,7 @@ namespace Tests
 			}
 		}
 		[Fact]
-		public void E5_CombosLightTheSignsStarsAndAFullSignStartsTheFeverWithItsTutorial()
+		public void CombosLightTheSignsStarsAndAFullSignStartsTheFeverWithItsTutorial()
 		{
 			using (var g = Play(Home()))
 			{
@@ -186,7 +186,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void E6_DashedClearsEarnABonusThatTheResultAddsToTheBestScore()
+		public void DashedClearsEarnABonusThatTheResultAddsToTheBestScore()
 		{
 			using (var g = Play(Home()))
 			{
@@ -239,7 +239,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void E7_ItemsArePickedFreeAtHomeAndUsedInTheRun()
+		public void ItemsArePickedFreeAtHomeAndUsedInTheRun()
 		{
 			using (var g = Home())
 			{
@@ -318,7 +318,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void E8_PauseResumeRetireAndHome()
+		public void PauseResumeRetireAndHome()
 		{
 			using (var g = Play(Home()))
 			{
@@ -347,7 +347,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void E9_ResultCreditsCoinsReportsTheScoreAndOffersTheAdBonusShareAndWayBack()
+		public void ResultCreditsCoinsReportsTheScoreAndOffersTheAdBonusShareAndWayBack()
 		{
 			using (var g = Play(Home("AdWatchCountKey=1", "FeverTutorial=1")))
 			{
@@ -471,7 +471,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void E10_ASignIsBoughtWithCoinsThenItsPostcardOpens()
+		public void ASignIsBoughtWithCoinsThenItsPostcardOpens()
 		{
 			using (var g = Home())
 			{
@@ -523,7 +523,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void E11_PostcardOpensSharesItsImageOrAScreenshotAndGoesBackHome()
+		public void PostcardOpensSharesItsImageOrAScreenshotAndGoesBackHome()
 		{
 			using (var g = Home("BoughtZodiac1=1"))
 			{
@@ -554,7 +554,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C2_HomeOpensTheLeaderboardAndAchievements()
+		public void HomeOpensTheLeaderboardAndAchievements()
 		{
 			using (var g = Home())
 			{
@@ -565,7 +565,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C5_DashSmashBreakSparksAndTheBlinkingHome()
+		public void DashSmashBreakSparksAndTheBlinkingHome()
 		{
 			using (var g = Home())
 			{

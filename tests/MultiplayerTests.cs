@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Tests
 {
-	// Multiplayer (M1-M12, C2, AdMob's hide-all): from the Title through the host, alone in a room or with
-	// other players made by the Photon stand-in's `remote` commands.
+	// Multiplayer (with its Play Games scores and AdMob's hide-all): from the Title through the host, alone
+	// in a room or with other players made by the Photon stand-in's `remote` commands.
 	public class MultiplayerTests
 	{
 		// The flicks a player makes on the lower screen, and how each turns the block seen from the runway.
@@ -66,7 +66,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M1_BootConnectsAndShowsCoinsItemsAndPlay()
+		public void BootConnectsAndShowsCoinsItemsAndPlay()
 		{
 			using (var g = Lobby())
 			{
@@ -84,7 +84,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M2_AloneCreatesARoomOrJoinsTheOpenOneTakingTheFirstFreeColour()
+		public void AloneCreatesARoomOrJoinsTheOpenOneTakingTheFirstFreeColour()
 		{
 			using (var g = Lobby())
 			{
@@ -116,7 +116,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M3_AnotherPlayerJoinsAndLeavesTheLobby()
+		public void AnotherPlayerJoinsAndLeavesTheLobby()
 		{
 			using (var g = Lobby())
 			{
@@ -136,7 +136,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M4_ConnectionFailureShowsNetworkNotReachableAndOkReloads()
+		public void ConnectionFailureShowsNetworkNotReachableAndOkReloads()
 		{
 			using (var g = Lobby("remote fail"))
 			{
@@ -150,7 +150,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M5_PlayClosesTheRoomCountsDownAndSetsTwelveGoals()
+		public void PlayClosesTheRoomCountsDownAndSetsTwelveGoals()
 		{
 			using (var g = Lobby())
 			{
@@ -176,7 +176,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M6_RaceClearsOwnTargetsWhileTheOtherPlayersCubeMovesItsRank()
+		public void RaceClearsOwnTargetsWhileTheOtherPlayersCubeMovesItsRank()
 		{
 			using (var g = Lobby())
 			{
@@ -201,7 +201,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M7_ItemsBoughtBeforeTheRaceAreUsedInIt()
+		public void ItemsBoughtBeforeTheRaceAreUsedInIt()
 		{
 			using (var g = Lobby())
 			{
@@ -220,7 +220,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M8_ClearingAllTwelveTargetsEndsTheRaceWithANewRecord()
+		public void ClearingAllTwelveTargetsEndsTheRaceWithANewRecord()
 		{
 			using (var g = Lobby())
 			{
@@ -241,7 +241,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M9_BackgroundDuringTheRaceForfeitsIt()
+		public void BackgroundDuringTheRaceForfeitsIt()
 		{
 			using (var g = Lobby())
 			{
@@ -259,7 +259,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M10_ResultsBoardRecordsCoinsPointsAndTheAdReward()
+		public void ResultsBoardRecordsCoinsPointsAndTheAdReward()
 		{
 			using (var g = new Game())
 			{
@@ -290,7 +290,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M11_ResultsOpenLeaderboardsAchievementsAndShareTheTime()
+		public void ResultsOpenLeaderboardsAchievementsAndShareTheTime()
 		{
 			using (var g = Lobby())
 			{
@@ -305,7 +305,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M12_RetryStartsANewRoomAndTitleLeavesTheGame()
+		public void RetryStartsANewRoomAndTitleLeavesTheGame()
 		{
 			using (var g = Lobby())
 			{
@@ -454,7 +454,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C2_LeaderboardsFromHomeAndScoresReportedAfterTheRace()
+		public void LeaderboardsFromHomeAndScoresReportedAfterTheRace()
 		{
 			using (var g = Lobby())
 			{
